@@ -1,0 +1,6 @@
+namespace TDTK {
+	/// <summary>
+	/// Overall game state.
+	/// </summary>
+	public enum _GameState{Play, Pause, Over}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Names a single coordinate axis.
+/// </summary>
+public enum _Axis{X, Y, Z}
