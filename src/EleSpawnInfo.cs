@@ -38,6 +38,11 @@ public class EleSpawnInfo : MonoBehaviour
 
     private static EleSpawnInfo instance = null;
 
+    public static GameObject GetCreepPrefab()
+    {
+        return instance.creepPrefab;
+    }
+
     public static GameObject GetHealingIndicator()
     {
         return instance.healingIndicator;

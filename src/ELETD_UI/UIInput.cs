@@ -129,7 +129,7 @@ public class UIInput : MonoBehaviour{
                 
                 // If deselecting left no tower selected, close the tower panel instead.
                 if(SelectionControl.GetSelectedTowerCount()>0){
-                    UIMainControl.SelectTower(info.tower);
+                    UIMainControl.SelectTower(SelectionControl.GetSelectedTower());
                     
                 }
                 else{

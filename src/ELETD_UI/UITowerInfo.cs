@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using TDTK;
@@ -73,9 +72,9 @@ namespace ELETD_UI {
 
 				Vector3 screenPos = Camera.main.WorldToScreenPoint(currentTower.thisT.position);
 				// Keeps the panel on the half of the screen away from the tower. The right-side x
-				// is screen pixels times the UI scale factor, minus 190.
+				// is the screen width in canvas units, minus 190.
 				if( screenPos.x > Screen.width/2) panelT.localPosition = new Vector3(190, 90, 0);
-				else panelT.localPosition = new Vector3(Screen.width*UIMainControl.GetScaleFactor()-190, 90, 0);
+				else panelT.localPosition = new Vector3(Screen.width/UIMainControl.GetScaleFactor()-190, 90, 0);
 				
 				// The preview methods clear updateValue so this loop does not overwrite their
 				// text.

@@ -71,8 +71,8 @@ namespace ELETD_UI
 			{
 				IElementTower tower = TowerUtility.GetTowerByNumber(icon.Number);
 				bool noReqEle = false;
-				// Cannon and Base towers need no elements and always show at full opacity.
-				if(tower.Type == _TowerType.Cannon || tower.Type == _TowerType.Base)
+				// Cannon and Arrow towers need no elements and always show at full opacity.
+				if(tower.Type == _TowerType.Cannon || tower.Type == _TowerType.Arrow)
 				{
 					noReqEle = true;
 				}

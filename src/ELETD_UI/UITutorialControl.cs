@@ -206,7 +206,7 @@ namespace ELETD_UI {
 			if(SpawnManager.GetCurrentWaveID()>=0) return;
 
 			if(firstBasicTower){
-				if(tower.type==_TowerType.Single || tower.type==_TowerType.Cannon){
+				if(tower.type==_TowerType.Arrow || tower.type==_TowerType.Cannon){
 					// eleCount is set in OnGainElement. Without an element the flag stays set, so
 					// the next basic tower tries again.
 					if(eleCount>0){

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.Achievements;
 using Assets.TowerDefinitions;
-using UnityEngine.Assertions;
 
 namespace EleTD
 {
@@ -25,6 +24,9 @@ namespace EleTD
         public const string AchievementKey = "Ach_";
         public const string TowerKey = "Tow_";
 
+        // The achievements shown on this scene's achievements screen, if it has one.
+        public List<AchievementIcon> achievementIcons = new List<AchievementIcon>();
+
         private static AchievementManager instance;
         private void Start()
         {
@@ -39,6 +41,8 @@ namespace EleTD
                 LoadAchievements();
                 LoadTowerAchievements();
             }
+
+            SetupAchievementIcons(achievementIcons);
         }
 
         private static void InitItems()

@@ -63,7 +63,7 @@ public class EleCampaign : MonoBehaviour
     /// </summary>
     public static Wave GetWave(int waveID)
     {
-        Wave wave = new Wave(waveID, GetSubWave(waveID));
+        Wave wave = new Wave(waveID+1, GetSubWave(waveID));
         wave = mode.SetMana(wave);
         return wave;
     }

@@ -37,6 +37,7 @@ namespace EleTD
 			EleMode.Init(overrideMode);
 		
 			essence=2;
+			HasLeveledUp=false;
 
 			if(EleMode.InDevMode()){
 				for(int i=0; i<playerElementList.Count; i++) playerElementList[i]=3;

@@ -1,4 +1,3 @@
-using CielaSpike;
 using System;
 using System.Collections.Generic;
 using TDTK;

@@ -29,15 +29,15 @@ namespace EleTD{
 		
 		public static float GetDifficultyMultiplier(){
 			switch (EleMode.GetDifficulty ()) {
-			case (int)_DifficultyLvl.Casual:
+			case (int)_Difficulty.Easy:
 				return 0.5f;
-			case (int)_DifficultyLvl.Normal:
+			case (int)_Difficulty.Normal:
 				return 1f;
-			case (int)_DifficultyLvl.Advanced:
+			case (int)_Difficulty.Hard:
 				return 2f;
-			case (int)_DifficultyLvl.Hard:
+			case (int)_Difficulty.VeryHard:
 				return 4f;
-			case (int)_DifficultyLvl.Insane:
+			case (int)_Difficulty.Insane:
 				return 6f;
 			}
 			return 1f;

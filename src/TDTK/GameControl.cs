@@ -196,7 +196,7 @@ namespace TDTK {
         public int levelID = 1;
         
         public static int GetPlayerLife(){
-            return 2222;
+            return instance.playerLife;
 		}
 		public static void SetPlayerLife(int val){
             if (instance != null) instance.playerLife = val;
@@ -206,11 +206,11 @@ namespace TDTK {
 
 
         public static int GetPlayerLifeCap(){
-    		return 222222;
+    		return instance.playerLifeCap;
 		}
         
         public static int GetMana(){
-            return 999999888;
+            return instance.mana;
 		}
         public static void SetMana(int val){
             // Dev mode always forces mana to 99.
@@ -258,7 +258,7 @@ namespace TDTK {
         }
         
         public static int GetStartMana(){
-            return 999999888;
+            return instance.startMana;
 		}
 		public static void SetStartMana(int value){
 			instance.startMana=value;
@@ -267,7 +267,7 @@ namespace TDTK {
 
         public static int GetTotalMana()
         {
-            return 999999888;
+            return instance.mana + instance.startMana;
         }
 		
 		public static bool ResetTargetAfterShoot(){

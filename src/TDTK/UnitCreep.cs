@@ -244,6 +244,10 @@ namespace TDTK
             agent.speed = GetMoveSpeed();
 
             CheckWayPoint();
+
+            // Distance still to walk: to the next waypoint, then along the rest of the path.
+            distFromDestination = Vector3.Distance(thisT.position, path.GetWPPos(waypointID));
+            for (int i = waypointID; i < path.GetPathWPCount() - 1; i++) distFromDestination += Vector3.Distance(path.GetWPPos(i), path.GetWPPos(i + 1));
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace TDTK
         [HideInInspector] public AudioClip HitSound;
         public AudioClip AbilitySound;
         
-        [HideInInspector] public _TargetMode targetMode = _TargetMode.First;
+        [HideInInspector] public _TargetMode targetMode = _TargetMode.Hybrid;
 		
 		[HideInInspector] public bool disableInBuildManager = false;
         
@@ -589,6 +589,7 @@ namespace TDTK
         {
             upgradedWithElement = true;
             level += 1;
+            EleLogic.HasLeveledUp = true;
 
             damage *= 3;
 
@@ -624,9 +625,11 @@ namespace TDTK
             tower = EleTowerSetup.GetTowerStats(tower);
 
             tower.Build();
+            EleLogic.HasLeveledUp = true;
 			
 
             if(onUpdateTowerE!=null) onUpdateTowerE(tower);
+            if(onUpgradedE!=null) onUpgradedE(tower);
 
 
             BuildManager.RemoveTower(this);
@@ -643,9 +646,9 @@ namespace TDTK
 		
 		public List<int> GetCombineCost()
         {
-            // For level-1 Normal/Cannon towers the combine cost is fixed at 125 instead of the
+            // For level-1 Arrow/Cannon towers the combine cost is fixed at 125 instead of the
             // table value.
-            if(type==_TowerType.Normal || type==_TowerType.Cannon)
+            if(type==_TowerType.Arrow || type==_TowerType.Cannon)
             {
                 if(level == 1) return new List<int>(){ 125, 0 };
 
@@ -665,9 +668,9 @@ namespace TDTK
 
         public List<int> GetValue()
         {
-            if(type==_TowerType.Normal || type==_TowerType.Cannon)
+            if(type==_TowerType.Arrow || type==_TowerType.Cannon)
             {
-                // Level-2 Normal/Cannon towers are valued at 200 instead of the table cost, and
+                // Level-2 Arrow/Cannon towers are valued at 200 instead of the table cost, and
                 // GetSellValue uses the same 200 base.
                 if(level == 2)  return new List<int>(){ 200, 0 }; 
                 //When upgrade from Level 1 base solid tower to Level 2.
@@ -683,7 +686,7 @@ namespace TDTK
             // with a 0.75 multiplier sells for 150.
             float multiplier = Assets.TowerDefinitions.TowerUtility.GetSellMultiplier(EleMode.InRandomMode(), eleList.Count, type);
 
-            if(type==_TowerType.Normal || type==_TowerType.Cannon)
+            if(type==_TowerType.Arrow || type==_TowerType.Cannon)
             {
                 if(level == 2)  return new List<int>(){ Mathf.RoundToInt(200*multiplier), 0 }; 
                 //When upgrade from Level 1 base solid tower to Level 2.

@@ -1,0 +1,120 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+using TDTK;
+using Assets.TowerDefinitions;
+
+namespace EleTD
+{
+	/// <summary>
+	/// The pulses of the support and area towers. A tower's AbilitySupportRoutine calls its
+	/// Process method every few seconds with the tower, its position and its ability range in
+	/// design units (64.5 to a world unit).
+	/// </summary>
+	public static class EleTowerMechanicManager
+	{
+		/// <summary>
+		/// Buffs one more buffable tower in range that has no blacksmith buff yet, the one
+		/// GetBuffTarget ranks first. Every 15 s with 60 s buffs, that is up to 4 at once.
+		/// </summary>
+		public static void ProcessBlackSmithTarget(UnitTower tower, Vector3 pos, float range)
+		{
+			UnitTower target = TowerUtility.GetBuffTarget(GetBuffableTowers(tower, pos, range).Where(x => x.blacksmithBuff <= 0).ToList());
+			if (target != null) target.ApplyBlackSmithBuff(tower);
+		}
+		
+		/// <summary>
+		/// As the blacksmith, with the attack-rate buff of the well.
+		/// </summary>
+		public static void ProcessWellTarget(UnitTower tower, Vector3 pos, float range)
+		{
+			UnitTower target = TowerUtility.GetBuffTarget(GetBuffableTowers(tower, pos, range).Where(x => x.wellBuff <= 0).ToList());
+			if (target != null) target.ApplyWellBuff(tower);
+		}
+		
+		static List<UnitTower> GetBuffableTowers(UnitTower tower, Vector3 pos, float range)
+		{
+			return GameControl.GetUnitWithinRange<UnitTower>(pos, GameControl.TowerMask, range)
+				.Where(x => x != tower && TowerUtility.IsBuffAble(x)).ToList();
+		}
+		
+		/// <summary>
+		/// Bites each creep in range that is not already bitten, taking away part of its HP for
+		/// 15 s.
+		/// </summary>
+		public static void ProcessPolarTarget(UnitTower tower, Vector3 pos, float range)
+		{
+			List<UnitCreep> creeps = GameControl.GetUnitWithinRange<UnitCreep>(pos, GameControl.CreepMask, range);
+			for (int i = 0; i < creeps.Count; i++)
+			{
+				if (creeps[i].polarBuff <= 0) creeps[i].ApplyPolarBuff(tower);
+			}
+		}
+		
+		/// <summary>
+		/// Every creep in range takes increased damage for the next 15 s.
+		/// </summary>
+		public static void ProcessIncantationTarget(UnitTower tower, Vector3 pos, float range)
+		{
+			List<UnitCreep> creeps = GameControl.GetUnitWithinRange<UnitCreep>(pos, GameControl.CreepMask, range);
+			for (int i = 0; i < creeps.Count; i++) creeps[i].ApplyIncantationBuff(tower);
+		}
+		
+		/// <summary>
+		/// Nova has no turret: each pulse deals its damage to every creep in range and slows them
+		/// for 3 s.
+		/// </summary>
+		public static void ProcessNovaTarget(UnitTower tower, Vector3 pos, float range)
+		{
+			ObjectPoolManager.Spawn(EleTowerEffect.GetEffNova(), pos, Quaternion.identity, 1.5f);
+			
+			List<UnitCreep> creeps = GameControl.GetUnitWithinRange<UnitCreep>(pos, GameControl.CreepMask, range);
+			for (int i = 0; i < creeps.Count; i++)
+			{
+				creeps[i].ApplyNovaBuff(tower);
+				creeps[i].ApplyDamage(GetDamage(tower, creeps[i]), tower.damageType, tower.unitName, tower);
+			}
+			AudioManager.PlaySound(tower.AbilitySound);
+		}
+		
+		/// <summary>
+		/// Vapor has no turret: each pulse deals its damage to every creep within its range, and
+		/// from each creep hit an aftershock deals its ability damage to the creeps within the
+		/// ability range around that creep.
+		/// </summary>
+		public static void ProcessVaporTarget(UnitTower tower, Vector3 pos, float range)
+		{
+			ObjectPoolManager.Spawn(EleTowerEffect.GetEffVapor(), pos, Quaternion.identity, 1.5f);
+			
+			List<UnitCreep> creeps = GameControl.GetUnitWithinRange<UnitCreep>(pos, GameControl.CreepMask, tower.range);
+			List<Vector3> hitPosList = creeps.Select(x => x.thisT.position).ToList();
+			
+			for (int i = 0; i < creeps.Count; i++)
+			{
+				creeps[i].ApplyDamage(GetDamage(tower, creeps[i]), tower.damageType, tower.unitName, tower);
+			}
+			
+			for (int i = 0; i < hitPosList.Count; i++)
+			{
+				List<UnitCreep> shocked = GameControl.GetUnitWithinRange<UnitCreep>(hitPosList[i], GameControl.CreepMask, range);
+				for (int n = 0; n < shocked.Count; n++)
+				{
+					shocked[n].ApplyDamage(tower.abilityDamage, tower.damageType, tower.unitName, tower);
+				}
+			}
+			AudioManager.PlaySound(tower.AbilitySound);
+		}
+		
+		/// <summary>
+		/// The tower's damage on one creep through its DamageMethod, with the blacksmith's buff on
+		/// top as on its shots.
+		/// </summary>
+		static float GetDamage(UnitTower tower, Unit creep)
+		{
+			Attack attack = new Attack { SourceTower = tower, SourceUnit = tower, TargetUnit = creep, Shoot = null, AttackCount = tower.GetAttackCounter() };
+			float damage = tower.DamageMethod(tower.GetDamage(), attack);
+			if (tower.blacksmithBuff > 0) damage += damage * tower.blacksmithBuffMultiplier;
+			return damage;
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using Assets.TowerDefinitions;
+using EleTD;
+
+namespace TDTK {
+	/// <summary>
+	/// The tower prefabs, made from the tower definitions: one for each level of each tower, in
+	/// definition order, each level's nextLevelTower pointing at the next and index giving its
+	/// place in the list. Prefabs carry their stats; they are cloned with Instantiate.
+	/// </summary>
+	public class TowerDB {
+		
+		public static List<UnitTower> Load(){
+			List<UnitTower> list=new List<UnitTower>();
+			
+			// The prefabs sit under an inactive holder, so they never run as towers themselves; a
+			// clone is a root object and comes alive at once.
+			GameObject holder=new GameObject();
+			holder.name="TowerDB";
+			holder.SetActive(false);
+			
+			List<IElementTower> towers=TowerDefinitions.GetTowers();
+			for(int i=0; i<towers.Count; i++){
+				UnitTower prevTower=null;
+				for(int n=0; n<towers[i].LevelStats.Count; n++){
+					GameObject obj=new GameObject();
+					obj.name=towers[i].LevelStats[n].Name;
+					obj.transform.parent=holder.transform;
+					obj.AddComponent<SphereCollider>();
+					
+					// UnitTower finds its sprite on its first child.
+					GameObject spriteObj=new GameObject();
+					spriteObj.name="Sprite";
+					spriteObj.transform.parent=obj.transform;
+					SpriteRenderer spRenderer=spriteObj.AddComponent<SpriteRenderer>();
+					
+					UnitTower tower=obj.AddComponent<UnitTower>();
+					obj.AddComponent<ELETD_TowerSprite>();
+					
+					tower.type=towers[i].Type;
+					tower.level=towers[i].LevelStats[n].Level;
+					tower.index=list.Count;
+					tower.rendEphemeral=spRenderer;
+					EleTowerSetup.GetTowerStats(tower);
+					
+					// A Poison tower's every-fourth-shot splash goes out as its element's splash shot.
+					if(tower.type==_TowerType.Poison) tower.poisonSuperShootObject=EleShootObjectManager.SetupShootObject(tower.damageType, tower.aoeRadius).transform;
+					
+					if(prevTower!=null) prevTower.nextLevelTower=tower;
+					prevTower=tower;
+					
+					list.Add(tower);
+				}
+			}
+			
+			return list;
+		}
+	}
+}

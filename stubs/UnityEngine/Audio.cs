@@ -1,0 +1,42 @@
+// Stands in for the engine: sound sources hold their settings and record what they play; nothing is heard.
+namespace UnityEngine {
+
+	// A blank, named sound one second long unless the host gives another length.
+	public class AudioClip : Object {
+		public float length { get; set; } = 1f;
+	}
+
+
+	public class AudioListener {
+		static float vol = 1f;
+		public static float volume { get { return vol; } set { vol = value; } }
+	}
+
+
+	// Play adds the clip to EngineHost.PlayedSounds; the source counts as playing until the clip's length has passed (or for ever when looping).
+	public class AudioSource : Behaviour {
+		internal AudioClip currentClip;
+		internal bool isLooping, ignoreListener, playAtAwake = true, playing;
+		internal float vol = 1f, startedAt;
+
+		// Assigning a clip stops the sound that was playing.
+		public AudioClip clip { get { return currentClip; } set { currentClip = value; playing = false; } }
+		public bool loop { get { return isLooping; } set { isLooping = value; } }
+		public float volume { get { return vol; } set { vol = value; } }
+		public bool ignoreListenerVolume { get { return ignoreListener; } set { ignoreListener = value; } }
+		public bool playOnAwake { get { return playAtAwake; } set { playAtAwake = value; } }
+
+		public bool isPlaying {
+			get { return playing && currentClip != null && (isLooping || Time.realtimeSinceStartup - startedAt < currentClip.length); }
+		}
+
+		public void Play() {
+			if (currentClip == null) return;
+			playing = true;
+			startedAt = Time.realtimeSinceStartup;
+			EngineHost.PlayedSounds.Add(currentClip);
+		}
+
+		public void Stop() { playing = false; }
+	}
+}

@@ -1,0 +1,74 @@
+// Stands in for the engine: this is the part of the stand-in that the host program (and the tests) drive, doing what the
+// engine's player does around the scripts: scenes and resources, frames, input, the screen and the log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine {
+
+	public static class EngineHost {
+		// Where Debug.Log lines (and engine errors) go; null discards them.
+		public static TextWriter Log;
+		// Length of one frame, in unscaled seconds.
+		public static float FrameLength = 1f / 60f;
+		// What EventSystem.current.IsPointerOverGameObject() answers.
+		public static bool PointerOverUI;
+		// Set when a script calls Application.Quit.
+		public static bool QuitRequested;
+		// Every clip an AudioSource played, in order.
+		public static readonly List<AudioClip> PlayedSounds = new List<AudioClip>();
+		// Errors the engine reported: exceptions thrown by scripts, coroutines on inactive objects, messages with no receiver.
+		public static readonly List<string> Errors = new List<string>();
+
+		// The scene builder creates the scene's objects; their Awake and OnEnable run once it returns.
+		public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; }
+
+		// The builder creates the asset on the first Resources.Load of the name; what it creates stays outside the scene.
+		public static void RegisterResource(string name, Func<Object> build) {
+			Resources.builders[name] = build;
+			Resources.loaded.Remove(name);
+		}
+
+		// Replaces the scene at once, as Application.LoadLevel does at the end of a frame.
+		public static void LoadScene(string name) { Engine.LoadLevelNow(name); }
+
+		public static void Step(int frames = 1) {
+			for (int i = 0; i < frames; i++) Engine.Frame();
+		}
+
+		// Runs as many frames as cover the given unscaled seconds.
+		public static void Run(float seconds) {
+			Step((int)Math.Ceiling(seconds / FrameLength - 1e-4));
+		}
+
+		public static void KeyDown(KeyCode key) { if (Input.held.Add(key)) Input.pendingDown.Add(key); }
+		public static void KeyUp(KeyCode key) { Input.held.Remove(key); }
+		public static void MouseDown(int button) { if (Input.mouseHeld.Add(button)) Input.mousePendingDown.Add(button); }
+		public static void MouseUp(int button) { if (Input.mouseHeld.Remove(button)) Input.mousePendingUp.Add(button); }
+		public static void SetMousePosition(float x, float y) { Input.mousePos = new Vector3(x, y, 0); }
+		public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
+
+		// Destroys every object (those kept across scene loads too) and clears time, input, registries and pending work.
+		public static void Reset() {
+			Engine.Clear();
+			Resources.builders.Clear();
+			Resources.loaded.Clear();
+			Physics.ignoredLayers.Clear();
+			Time.Reset();
+			Input.Reset();
+			Random.rng = new System.Random(0);
+			Application.levelName = "";
+			AudioListener.volume = 1f;
+			Screen.w = 1280; Screen.h = 720;
+			FrameLength = 1f / 60f;
+			PointerOverUI = false;
+			QuitRequested = false;
+			PlayedSounds.Clear();
+			Errors.Clear();
+		}
+
+		internal static void Write(string line) {
+			if (Log != null) Log.WriteLine(line);
+		}
+	}
+}

@@ -1,0 +1,119 @@
+// Stands in for the engine: the UI widgets, their events, the canvas group and the event system's pointer query.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events {
+
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	// Listeners are called in the order they were added.
+	public class UnityEvent {
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+	}
+
+	public class UnityEvent<T0> {
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+	}
+}
+
+
+namespace UnityEngine.EventSystems {
+
+	// Answers whether the pointer is over a UI element, as the host sets it (EngineHost.PointerOverUI).
+	public class EventSystem {
+		static readonly EventSystem instance = new EventSystem();
+		public static EventSystem current { get { return instance; } }
+		public bool IsPointerOverGameObject() { return EngineHost.PointerOverUI; }
+		public bool IsPointerOverGameObject(int pointerId) { return EngineHost.PointerOverUI; }
+	}
+}
+
+
+namespace UnityEngine {
+
+	public class CanvasGroup : Behaviour {
+		internal float alphaValue = 1f;
+		internal bool isInteractable = true, blocks = true;
+		public float alpha { get { return alphaValue; } set { alphaValue = value < 0 ? 0 : (value > 1 ? 1 : value); } }
+		public bool interactable { get { return isInteractable; } set { isInteractable = value; } }
+		public bool blocksRaycasts { get { return blocks; } set { blocks = value; } }
+	}
+}
+
+
+namespace UnityEngine.UI {
+
+	public class Graphic : MonoBehaviour {
+		internal Color currentColor = Color.white;
+		public Color color { get { return currentColor; } set { currentColor = value; } }
+	}
+
+
+	public class TextGenerator {
+		internal string text = "";
+		// The lines in the text; an empty text has none.
+		public int lineCount { get { return text.Length == 0 ? 0 : text.Split('\n').Length; } }
+	}
+
+
+	public class Text : Graphic {
+		internal string content = "";
+		readonly TextGenerator generator = new TextGenerator();
+
+		public string text { get { return content; } set { content = value ?? ""; } }
+
+		public TextGenerator cachedTextGenerator { get { generator.text = content; return generator; } }
+	}
+
+
+	public class Image : Graphic {
+		internal Sprite currentSprite;
+		public Sprite sprite { get { return currentSprite; } set { currentSprite = value; } }
+	}
+
+
+	public class Selectable : MonoBehaviour {
+		internal bool isInteractable = true;
+		public bool interactable { get { return isInteractable; } set { isInteractable = value; } }
+	}
+
+
+	public class Button : Selectable {
+		public class ButtonClickedEvent : UnityEvent { }
+
+		readonly ButtonClickedEvent clicked = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get { return clicked; } }
+	}
+
+
+	// The value stays in [0, 1]; setting a different value fires onValueChanged.
+	public class Slider : Selectable {
+		public class SliderEvent : UnityEvent<float> { }
+
+		internal float current;
+		readonly SliderEvent changed = new SliderEvent();
+		public SliderEvent onValueChanged { get { return changed; } }
+
+		public float value {
+			get { return current; }
+			set {
+				float v = value < 0 ? 0 : (value > 1 ? 1 : value);
+				if (v == current) return;
+				current = v;
+				changed.Invoke(v);
+			}
+		}
+	}
+
+
+	public class InputField : Selectable {
+		internal string content = "";
+		public string text { get { return content; } set { content = value ?? ""; } }
+	}
+}
