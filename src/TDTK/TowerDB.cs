@@ -47,6 +47,8 @@ namespace TDTK {
 					
 					// A Poison tower's every-fourth-shot splash goes out as its element's splash shot.
 					if(tower.type==_TowerType.Poison) tower.poisonSuperShootObject=EleShootObjectManager.SetupShootObject(tower.damageType, tower.aoeRadius).transform;
+					// InitTower gives an Electricity tower no shot: its bolt is the prefab's own, its element's shot.
+					if(tower.type==_TowerType.Electricity) tower.shootObject=EleShootObjectManager.SetupShootObject(tower.damageType).transform;
 					
 					if(prevTower!=null) prevTower.nextLevelTower=tower;
 					prevTower=tower;

@@ -320,8 +320,9 @@ namespace UnityEngine {
 		}
 
 		// What the engine keeps of a script: its public fields (read-only and [NonSerialized] ones excepted); the engine's own
-		// components keep all their settings. References to objects inside the cloned hierarchy point at their copies, lists and
-		// arrays are copied, anything else is shared. Private fields keep the values the class starts with.
+		// components keep all their settings. References to objects inside the cloned hierarchy point at their copies, lists,
+		// arrays and the scripts' [Serializable] classes are copied, anything else is shared. Private fields keep the values the
+		// class starts with.
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map) {
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				bool engineType = t.Assembly == typeof(Object).Assembly;
@@ -347,6 +348,13 @@ namespace UnityEngine {
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList copy = (IList)Activator.CreateInstance(type);
 				foreach (object e in (IList)v) copy.Add(CopyValue(e, map));
+				return copy;
+			}
+			// A script's own [Serializable] class is copied with its public fields, as the engine serializes it.
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type)) {
+				object copy = Activator.CreateInstance(type, true);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
 				return copy;
 			}
 			return v;

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+
+using TDTK;
+
+namespace Example {
+
+	/// <summary>
+	/// Runs the game as the engine's player would: loads the main menu and runs the frames, with the
+	/// player's input typed one command a line:
+	///   key K         a key press (Escape, Space, A, C, L, D, W, F, N, E, P)
+	///   click X Y     a left click at the screen point (x from the left, y from the bottom, 1280 x 720)
+	///   press NAME    a click on the on-screen button of that name
+	///   type NAME TEXT  the text typed into the on-screen input field of that name
+	///   wait SECONDS  lets the time pass
+	///   quit
+	/// Time passes only while a command runs. What the screen shows is printed as it changes: each
+	/// visible text that appeared or changed, with the time, checked after each command and every
+	/// second of waiting. With no more input the game plays on until it is over, then the program ends.
+	/// </summary>
+	public static class Program {
+		public static TextWriter Out = Console.Out;
+
+		static Dictionary<string, int> shown = new Dictionary<string, int>();
+		static string sceneShown;
+		static int errorsShown;
+
+		static readonly Regex richText = new Regex("</?(color|b|i|size)(=[^>]*)?>", RegexOptions.IgnoreCase);
+
+		public static int Main(string[] args) {
+			// The game's log lines go to the error stream only when asked for.
+			if (Array.IndexOf(args, "--log") >= 0) EngineHost.Log = Console.Error;
+
+			Start();
+			string line;
+			while ((line = Console.In.ReadLine()) != null) {
+				if (Console.IsInputRedirected && line.Trim() != "") Out.WriteLine("> " + line.Trim());
+				if (!Execute(line)) return 0;
+			}
+			PlayOn();
+			return 0;
+		}
+
+		public static void Start() {
+			shown = new Dictionary<string, int>();
+			sceneShown = null;
+			errorsShown = 0;
+
+			Scenes.Register();
+			EngineHost.LoadScene(Scenes.MainMenu);
+			Wait(0.5f);
+			Show();
+		}
+
+		/// <summary>
+		/// Runs one command; false once the player quits.
+		/// </summary>
+		public static bool Execute(string line) {
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) return true;
+
+			string command = words[0].ToLowerInvariant();
+			KeyCode key;
+			float x, y, seconds;
+			if (command == "quit") return false;
+			else if (command == "key" && words.Length == 2 && Enum.TryParse(words[1], true, out key) && Enum.IsDefined(typeof(KeyCode), key)) {
+				EngineHost.KeyDown(key);
+				Frame();
+				EngineHost.KeyUp(key);
+				Frame();
+			}
+			else if (command == "click" && words.Length == 3 && Number(words[1], out x) && Number(words[2], out y)) {
+				EngineHost.SetMousePosition(x, y);
+				EngineHost.MouseDown(0);
+				Frame();
+				EngineHost.MouseUp(0);
+				Frame();
+			}
+			else if (command == "press" && words.Length == 2) Press(words[1]);
+			else if (command == "type" && words.Length >= 2) {
+				int start = line.IndexOf(words[1], line.IndexOf(words[0]) + words[0].Length) + words[1].Length;
+				TypeInto(words[1], line.Substring(start).Trim());
+			}
+			else if (command == "wait" && words.Length == 2 && Number(words[1], out seconds) && seconds >= 0) Wait(seconds);
+			else Out.WriteLine("(commands: key K, click X Y, press NAME, type NAME TEXT, wait SECONDS, quit)");
+
+			Show();
+			return !EngineHost.QuitRequested;
+		}
+
+		/// <summary>
+		/// With no more input: a game goes on until it is over, and a little longer for its game-over
+		/// screen. Nothing changes any more in the menu, or while the game is paused or held by a hint.
+		/// </summary>
+		public static void PlayOn() {
+			while (!EngineHost.QuitRequested) {
+				if (GameControl.instance == null) { Out.WriteLine("(no more input)"); break; }
+				if (GameControl.IsGameOver()) { Wait(5); break; }
+				if (Time.timeScale == 0) { Out.WriteLine("(the game is paused and there is no more input)"); break; }
+				Frame();
+			}
+			Show();
+		}
+
+		public static void Wait(float seconds) {
+			int frames = (int)Math.Ceiling(seconds / EngineHost.FrameLength - 1e-4);
+			for (int i = 0; i < frames; i++) Frame();
+		}
+
+		static void Frame() {
+			int second = (int)Time.unscaledTime;
+			EngineHost.Step();
+			if ((int)Time.unscaledTime != second) Show();
+		}
+
+		static bool Number(string word, out float value) {
+			return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+		}
+
+
+		// ---- the player's clicks on the screen's widgets
+
+		// The frontmost of the buttons of that name, where the player can see it.
+		static void Press(string name) {
+			Button found = null;
+			foreach (Button button in (Button[])UnityEngine.Object.FindObjectsOfType(typeof(Button)))
+				if (string.Equals(button.name, name, StringComparison.OrdinalIgnoreCase) && Visible(button.transform)) found = button;
+
+			if (found == null) Out.WriteLine("(no button " + name + " on the screen)");
+			else if (!found.interactable || !Interactable(found.transform)) Out.WriteLine("(" + found.name + " can't be pressed now)");
+			else {
+				found.onClick.Invoke();
+				Frame();
+			}
+		}
+
+		static void TypeInto(string name, string text) {
+			InputField found = null;
+			foreach (InputField field in (InputField[])UnityEngine.Object.FindObjectsOfType(typeof(InputField)))
+				if (string.Equals(field.name, name, StringComparison.OrdinalIgnoreCase) && Visible(field.transform)) found = field;
+
+			if (found == null) Out.WriteLine("(no input field " + name + " on the screen)");
+			else {
+				found.text = text;
+				Frame();
+			}
+		}
+
+		// Nothing above it is faded out.
+		static bool Visible(Transform t) {
+			for (; t != null; t = t.parent) {
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group != null && group.alpha <= 0) return false;
+			}
+			return true;
+		}
+
+		static bool Interactable(Transform t) {
+			for (; t != null; t = t.parent) {
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group != null && !group.interactable) return false;
+			}
+			return true;
+		}
+
+
+		// ---- the screen
+
+		/// <summary>
+		/// Prints, on one line with the time, each visible text that was not on the screen at the last
+		/// look: a button's caption as [Button], any other text with the name of its object where the
+		/// text does not say it.
+		/// </summary>
+		static void Show() {
+			if (Application.loadedLevelName != sceneShown) {
+				sceneShown = Application.loadedLevelName;
+				Out.WriteLine("== " + sceneShown + " ==");
+			}
+
+			Dictionary<string, int> now = new Dictionary<string, int>();
+			List<string> lines = new List<string>();
+			foreach (Text label in (Text[])UnityEngine.Object.FindObjectsOfType(typeof(Text))) {
+				if (!label.enabled || label.text.Trim() == "" || !Visible(label.transform)) continue;
+				string line = Describe(label);
+				int count, before;
+				now.TryGetValue(line, out count);
+				now[line] = count + 1;
+				shown.TryGetValue(line, out before);
+				if (count + 1 > before) lines.Add(line);
+			}
+			shown = now;
+
+			int time = (int)Time.unscaledTime;
+			if (lines.Count > 0) Out.WriteLine("[" + (time / 60) + ":" + (time % 60).ToString("00") + "] " + string.Join("  |  ", lines));
+
+			for (; errorsShown < EngineHost.Errors.Count; errorsShown++)
+				Console.Error.WriteLine("error: " + EngineHost.Errors[errorsShown].Split('\n')[0]);
+		}
+
+		static string Describe(Text label) {
+			string text = richText.Replace(label.text, "").Trim().Replace("\n", " / ");
+			Transform t = label.transform;
+			string name = t.name.Replace("(Clone)", "");
+			bool part = t.parent != null && (name == "Label" || name == "LabelAlt" || name == "Text");
+			if (part) name = t.parent.name.Replace("(Clone)", "");
+
+			if (part && t.parent.GetComponent<Button>() != null) return text == name ? "[" + name + "]" : "[" + name + "] " + text;
+			if (Squash(text).StartsWith(Squash(name))) return text;
+			return name + ": " + text;
+		}
+
+		static string Squash(string s) { return s.Replace(" ", "").ToLowerInvariant(); }
+	}
+}
