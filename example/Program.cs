@@ -17,6 +17,7 @@ namespace Example {
 	///   click X Y     a left click at the screen point (x from the left, y from the bottom, 1280 x 720)
 	///   press NAME    a click on the on-screen button of that name
 	///   type NAME TEXT  the text typed into the on-screen input field of that name
+	///   slide NAME V  the on-screen slider of that name moved to V (0 to 1)
 	///   wait SECONDS  lets the time pass
 	///   quit
 	/// Time passes only while a command runs. What the screen shows is printed as it changes: each
@@ -29,14 +30,23 @@ namespace Example {
 		static Dictionary<string, int> shown = new Dictionary<string, int>();
 		static string sceneShown;
 		static int errorsShown;
+		static bool showSounds;
+		static int soundsShown;
 
 		static readonly Regex richText = new Regex("</?(color|b|i|size)(=[^>]*)?>", RegexOptions.IgnoreCase);
 
 		public static int Main(string[] args) {
 			// The game's log lines go to the error stream only when asked for.
 			if (Array.IndexOf(args, "--log") >= 0) EngineHost.Log = Console.Error;
+			// The sounds played show with the screen only when asked for.
+			showSounds = Array.IndexOf(args, "--sounds") >= 0;
+			// A development build shows the developer's log panel and cheats.
+			EngineHost.DevelopmentBuild = Array.IndexOf(args, "--development") >= 0;
+			// A scene named on the command line plays at once, as a developer plays the scene open in the editor.
+			string scene = Scenes.MainMenu;
+			foreach (string arg in args) if (!arg.StartsWith("--")) scene = arg;
 
-			Start();
+			Start(scene);
 			string line;
 			while ((line = Console.In.ReadLine()) != null) {
 				if (Console.IsInputRedirected && line.Trim() != "") Out.WriteLine("> " + line.Trim());
@@ -46,13 +56,14 @@ namespace Example {
 			return 0;
 		}
 
-		public static void Start() {
+		public static void Start(string scene = Scenes.MainMenu) {
 			shown = new Dictionary<string, int>();
 			sceneShown = null;
 			errorsShown = 0;
+			soundsShown = 0;
 
 			Scenes.Register();
-			EngineHost.LoadScene(Scenes.MainMenu);
+			EngineHost.LoadScene(scene);
 			Wait(0.5f);
 			Show();
 		}
@@ -75,19 +86,16 @@ namespace Example {
 				Frame();
 			}
 			else if (command == "click" && words.Length == 3 && Number(words[1], out x) && Number(words[2], out y)) {
-				EngineHost.SetMousePosition(x, y);
-				EngineHost.MouseDown(0);
-				Frame();
-				EngineHost.MouseUp(0);
-				Frame();
+				Click(x, y);
 			}
-			else if (command == "press" && words.Length == 2) Press(words[1]);
+			else if (command == "press" && words.Length >= 2) Press(string.Join(" ", words, 1, words.Length - 1));
 			else if (command == "type" && words.Length >= 2) {
 				int start = line.IndexOf(words[1], line.IndexOf(words[0]) + words[0].Length) + words[1].Length;
 				TypeInto(words[1], line.Substring(start).Trim());
 			}
 			else if (command == "wait" && words.Length == 2 && Number(words[1], out seconds) && seconds >= 0) Wait(seconds);
-			else Out.WriteLine("(commands: key K, click X Y, press NAME, type NAME TEXT, wait SECONDS, quit)");
+			else if (command == "slide" && words.Length == 3 && Number(words[2], out x)) Slide(words[1], x);
+			else Out.WriteLine("(commands: key K, click X Y, press NAME, type NAME TEXT, slide NAME V, wait SECONDS, quit)");
 
 			Show();
 			return !EngineHost.QuitRequested;
@@ -95,13 +103,16 @@ namespace Example {
 
 		/// <summary>
 		/// With no more input: a game goes on until it is over, and a little longer for its game-over
-		/// screen. Nothing changes any more in the menu, or while the game is paused or held by a hint.
+		/// screen. Nothing changes any more in the menu, while the game is paused or held by a hint, or once a campaign
+		/// level that ends without a win has run its waves.
 		/// </summary>
 		public static void PlayOn() {
 			while (!EngineHost.QuitRequested) {
 				if (GameControl.instance == null) { Out.WriteLine("(no more input)"); break; }
 				if (GameControl.IsGameOver()) { Wait(5); break; }
 				if (Time.timeScale == 0) { Out.WriteLine("(the game is paused and there is no more input)"); break; }
+				// The first campaign level declares no win: after its last wave nothing more comes.
+				if (EleTD.EleMode.InCampaign() && EleTD.EleCampaign.IsAllWaveCleared() && SpawnManager.InBetweenWave()) { Wait(1); Out.WriteLine("(the level's waves are over and there is no more input)"); break; }
 				Frame();
 			}
 			Show();
@@ -131,10 +142,36 @@ namespace Example {
 			foreach (Button button in (Button[])UnityEngine.Object.FindObjectsOfType(typeof(Button)))
 				if (string.Equals(button.name, name, StringComparison.OrdinalIgnoreCase) && Visible(button.transform)) found = button;
 
-			if (found == null) Out.WriteLine("(no button " + name + " on the screen)");
+			if (found == null) {
+				// A button the scripts draw themselves is pressed by its caption, with a click at its middle.
+				foreach (KeyValuePair<Rect, string> drawn in EngineHost.GuiButtons())
+					if (string.Equals(drawn.Value, name, StringComparison.OrdinalIgnoreCase)) { Click(drawn.Key.center.x, Screen.height - drawn.Key.center.y); return; }
+				Out.WriteLine("(no button " + name + " on the screen)");
+			}
 			else if (!found.interactable || !Interactable(found.transform)) Out.WriteLine("(" + found.name + " can't be pressed now)");
 			else {
 				found.onClick.Invoke();
+				Frame();
+			}
+		}
+
+		static void Click(float x, float y) {
+			EngineHost.SetMousePosition(x, y);
+			EngineHost.MouseDown(0);
+			Frame();
+			EngineHost.MouseUp(0);
+			Frame();
+		}
+
+		static void Slide(string name, float value) {
+			Slider found = null;
+			foreach (Slider slider in (Slider[])UnityEngine.Object.FindObjectsOfType(typeof(Slider)))
+				if (string.Equals(slider.name, name, StringComparison.OrdinalIgnoreCase) && Visible(slider.transform)) found = slider;
+
+			if (found == null) Out.WriteLine("(no slider " + name + " on the screen)");
+			else if (!found.interactable || !Interactable(found.transform)) Out.WriteLine("(" + found.name + " can't be moved now)");
+			else {
+				found.value = value;
 				Frame();
 			}
 		}
@@ -182,11 +219,17 @@ namespace Example {
 				Out.WriteLine("== " + sceneShown + " ==");
 			}
 
+			List<string> seen = new List<string>();
+			foreach (Text label in (Text[])UnityEngine.Object.FindObjectsOfType(typeof(Text)))
+				if (label.enabled && label.text.Trim() != "" && Visible(label.transform)) seen.Add(Describe(label));
+			// The buttons the scripts draw themselves show their captions.
+			foreach (KeyValuePair<Rect, string> drawn in EngineHost.GuiButtons()) seen.Add("[" + drawn.Value + "]");
+			foreach (Slider slider in (Slider[])UnityEngine.Object.FindObjectsOfType(typeof(Slider)))
+				if (Visible(slider.transform)) seen.Add(slider.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+
 			Dictionary<string, int> now = new Dictionary<string, int>();
 			List<string> lines = new List<string>();
-			foreach (Text label in (Text[])UnityEngine.Object.FindObjectsOfType(typeof(Text))) {
-				if (!label.enabled || label.text.Trim() == "" || !Visible(label.transform)) continue;
-				string line = Describe(label);
+			foreach (string line in seen) {
 				int count, before;
 				now.TryGetValue(line, out count);
 				now[line] = count + 1;
@@ -197,6 +240,11 @@ namespace Example {
 
 			int time = (int)Time.unscaledTime;
 			if (lines.Count > 0) Out.WriteLine("[" + (time / 60) + ":" + (time % 60).ToString("00") + "] " + string.Join("  |  ", lines));
+			if (showSounds && soundsShown < EngineHost.PlayedSounds.Count) {
+				List<string> sounds = new List<string>();
+				for (; soundsShown < EngineHost.PlayedSounds.Count; soundsShown++) sounds.Add(EngineHost.PlayedSounds[soundsShown].name);
+				Out.WriteLine("[" + (time / 60) + ":" + (time % 60).ToString("00") + "] Sounds: " + string.Join(", ", sounds));
+			}
 
 			for (; errorsShown < EngineHost.Errors.Count; errorsShown++)
 				Console.Error.WriteLine("error: " + EngineHost.Errors[errorsShown].Split('\n')[0]);

@@ -25,6 +25,10 @@ namespace Example {
 	public static class Scenes {
 		public const string MainMenu = "MainMenu";
 		public const string Game = "Game";
+		// The game scene as its developer plays it, and the campaign's levels, Campaign1 to Campaign3.
+		public const string Dev = "Dev";
+		public const string Campaign = "Campaign";
+		public const int CampaignLevels = 3;
 
 		// By map index, as the achievements number the maps; every map is played in the game scene.
 		public static readonly string[] MapNames = { "Meadow", "Grove", "Lava", "Ruins" };
@@ -32,6 +36,11 @@ namespace Example {
 		public static void Register() {
 			EngineHost.RegisterScene(MainMenu, BuildMainMenu);
 			EngineHost.RegisterScene(Game, BuildGame);
+			EngineHost.RegisterScene(Dev, BuildDev);
+			for (int level = 1; level <= CampaignLevels; level++) {
+				int campaignID = level;
+				EngineHost.RegisterScene(Campaign + level, () => BuildCampaign(campaignID));
+			}
 			EngineHost.RegisterResource("UITutorial_Classic", () => BuildTutorial("UITutorial_Classic"));
 			EngineHost.RegisterResource("UITutorial_Express", () => BuildTutorial("UITutorial_Express"));
 			EngineHost.RegisterResource("AudioManager", BuildAudioManager);
@@ -183,10 +192,35 @@ namespace Example {
 
 			EleTowerEffect effects = Obj3D("EleTowerEffect").AddComponent<EleTowerEffect>();
 			FillPrefabs(effects);
-			effects.trickery.AddComponent<BuffEffectTracker>();
-			effects.blacksmith.AddComponent<BuffEffectTracker>();
-			effects.well.AddComponent<BuffEffectTracker>();
+			// The buff effects' particles emit while the buffed tower stands.
+			effects.trickery.AddComponent<BuffEffectTracker>().particleList.Add(effects.trickery.AddComponent<ParticleSystem>());
+			effects.blacksmith.AddComponent<BuffEffectTracker>().particleList.Add(effects.blacksmith.AddComponent<ParticleSystem>());
+			effects.well.AddComponent<BuffEffectTracker>().particleList.Add(effects.well.AddComponent<ParticleSystem>());
 			effects.flame.AddComponent<EleFlameDebuffEffect>().pSystem = effects.flame.AddComponent<ParticleSystem>();
+		}
+
+		// The game scene in dev mode, with the tool that builds the tower prefab it shows on each tile of the platform's
+		// middle row.
+		public static void BuildDev() {
+			BuildGame();
+			((GameControl)UnityEngine.Object.FindObjectOfType(typeof(GameControl))).devMode = true;
+
+			Test_FillTower fill = Obj3D("FillTower").AddComponent<Test_FillTower>();
+			for (int c = 0; c < 11; c++) {
+				Transform point = Obj3D("Point" + c).transform;
+				point.position = new Vector3(-10 + 2 * c, 0, 0);
+				point.parent = fill.transform;
+				fill.transformList.Add(point);
+			}
+		}
+
+		// A campaign level: the game scene with the level's number; the game-over screen's Continue plays the next level,
+		// after the last one the menu.
+		public static void BuildCampaign(int level) {
+			BuildGame();
+			GameControl gameControl = (GameControl)UnityEngine.Object.FindObjectOfType(typeof(GameControl));
+			gameControl.campaignID = level;
+			if (level < CampaignLevels) gameControl.nextScene = Campaign + (level + 1);
 		}
 
 		static void BuildGameUI() {
@@ -200,8 +234,13 @@ namespace Example {
 			summon.canvasButton = Obj("ElementButtons", summon.transform).AddComponent<CanvasGroup>();
 			summon.buttonList.Add(Btn("EleButton1", summon.canvasButton.transform, ""));
 			summon.selectHightlight = Obj("SelectHighlight", summon.canvasButton.transform).GetComponent<RectTransform>();
+			// The cheat that raises every element a level: a developer's button, on in a development build.
+			summon.cheatButtonObj = Btn("CheatElements", summon.transform).rootObj;
+			summon.cheatButtonObj.GetComponent<Button>().onClick.AddListener(summon.OnGainElementButton);
+			summon.cheatButtonObj.SetActive(EleBuildSetting.IsDevelopmentBuild());
 
 			UIMainControl mainControl = Obj("MainControl", canvas.transform).AddComponent<UIMainControl>();
+			// The input comes before the pause menu and the wave info, so the Escape that closes them does not open the pause menu again.
 			mainControl.gameObject.AddComponent<UIInput>();
 			mainControl.towerPanel = Obj("TowerPanel", mainControl.transform).AddComponent<CanvasGroup>();
 			mainControl.buttonUpgrade = Btn("Upgrade", mainControl.towerPanel.transform, "");
@@ -260,6 +299,8 @@ namespace Example {
 			towerDetail.ButtonThree = Obj("UpgradedFrom3", towerDetail.transform).AddComponent<Button>();
 			towerDetail.ButtonThreeImage = towerDetail.ButtonThree.gameObject.AddComponent<Image>();
 			FillWidgets(towerDetail);
+			towerDetail.BuildText.text = "Requires";
+			towerDetail.Upgraded.text = "Upgraded from";
 			Btn("CloseTowerDetail", towerDetail.transform).rootObj.GetComponent<Button>().onClick.AddListener(towerDetail._Hide);
 
 			UIWaveInfo waveInfo = Obj("WaveInfoPanel", canvas.transform).AddComponent<UIWaveInfo>();
@@ -275,6 +316,9 @@ namespace Example {
 
 			UIWaveDisplayLegend legend = Obj("WaveLegend", canvas.transform).AddComponent<UIWaveDisplayLegend>();
 			legend.buttonClose = Btn("CloseLegend", legend.transform);
+			// The legend names the creep types and the abilities beside their icons, as the grid shows them.
+			for (int i = 0; i < 7; i++) Legend(legend, waveInfo.GetWaveType(i), UIMainControl.GetCreepIcon(i));
+			for (int i = 1; i < 11; i++) Legend(legend, ((_EleCreepSpecial)i).ToString(), UIMainControl.GetCAbilityIcon(i));
 
 			UIScoreDisplay score = Obj("ScoreDisplay", canvas.transform).AddComponent<UIScoreDisplay>();
 			score.labelWave = Txt("WaveCleared", score.transform);
@@ -323,6 +367,11 @@ namespace Example {
 			log.contRect = Obj("Content", log.logObject.transform).GetComponent<RectTransform>();
 			log.textObj = log.contRect.gameObject;
 			log.label = Txt("LogText", log.contRect.transform);
+			// The button that opens the log, and the panel's own buttons.
+			Btn("ShowLog", log.transform).rootObj.GetComponent<Button>().onClick.AddListener(log.OnLogButton);
+			Btn("CloseLog", log.logObject.transform).rootObj.GetComponent<Button>().onClick.AddListener(log.OnCloseButton);
+			Btn("ClearLog", log.logObject.transform).rootObj.GetComponent<Button>().onClick.AddListener(log.OnClear);
+			Btn("PauseLog", log.logObject.transform).rootObj.GetComponent<Button>().onClick.AddListener(log.OnPauseButton);
 
 			Txt("Version", canvas.transform).gameObject.AddComponent<VersionLabel>();
 		}
@@ -338,6 +387,12 @@ namespace Example {
 			sprite.AddComponent<Hover>();
 			sprite.AddComponent<CreepSpriteAnimation>();
 			return root;
+		}
+
+		static void Legend(UIWaveDisplayLegend legend, string name, Sprite icon) {
+			Text entry = Txt(name, legend.transform);
+			entry.text = name;
+			Img("Icon", entry.transform).sprite = icon;
 		}
 
 		// A tower level button of the tower details: its label, then its highlight as the second child.
@@ -359,6 +414,9 @@ namespace Example {
 			AudioManager audioManager = obj.AddComponent<AudioManager>();
 			foreach (FieldInfo field in typeof(AudioManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
 				if (field.FieldType == typeof(AudioClip)) field.SetValue(audioManager, new AudioClip { name = field.Name });
+			// The playlist: three tracks of a minute.
+			audioManager.musicList = new List<AudioClip>();
+			for (int i = 0; i < 3; i++) audioManager.musicList.Add(new AudioClip { name = "Music" + (i + 1), length = 60 });
 			return obj;
 		}
 
@@ -393,17 +451,8 @@ namespace Example {
 			pages.buttonPrev = Btn("TutorialPrev", pages.transform);
 			pages.buttonNext = Btn("TutorialNext", pages.transform);
 			pages.buttonClose = Btn("TutorialDone", pages.transform);
-			Btn("Tutorial", root.transform).rootObj.AddComponent<ShowOnClick>().target = pages.gameObject;
+			EngineHost.AddPersistentListener<bool>(Btn("Tutorial", root.transform).rootObj.GetComponent<Button>().onClick, pages.gameObject.SetActive, true);
 			return root;
-		}
-
-		/// <summary>
-		/// A button that turns an object on, as its click is set up in the resource, so that the
-		/// copies the game makes of the resource do the same.
-		/// </summary>
-		public class ShowOnClick : MonoBehaviour {
-			public GameObject target;
-			void Awake() { GetComponent<Button>().onClick.AddListener(() => target.SetActive(true)); }
 		}
 
 		static void Pointers(UITutorialPopup popup, int count, string trigger) {

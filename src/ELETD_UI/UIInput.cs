@@ -105,6 +105,7 @@ public class UIInput : MonoBehaviour{
         	}
         
         SelectionControl.SelectAllSimilarTower();
+        UIMainControl.SelectTower(SelectionControl.GetSelectedTower());
 	}
     
     

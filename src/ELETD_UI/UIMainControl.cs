@@ -31,8 +31,6 @@ namespace ELETD_UI{
 		// The action shown in preview: 0 upgrade, 1 and up element option 0 and up, -1 none.
 		private int currentActionID=-1;
 		
-		private float lastPauseToggleTime=-1;
-		
 		private static UIMainControl instance;
 		
 		void Awake(){
@@ -97,21 +95,11 @@ namespace ELETD_UI{
 		
 		
 		
-		/// <summary>
-		/// Pause and resume ignore a call in the frame of the other one, so the Escape press that
-		/// closes the pause menu does not open it again in the same frame, nor the reverse.
-		/// </summary>
 		public static void PauseGame(){
-			if(Time.unscaledTime==instance.lastPauseToggleTime) return;
-			instance.lastPauseToggleTime=Time.unscaledTime;
-			
 			UIHUD.CancelFastForward();
 			UIPauseMenu.Show();
 		}
 		public static void ResumeGame(){
-			if(Time.unscaledTime==instance.lastPauseToggleTime) return;
-			instance.lastPauseToggleTime=Time.unscaledTime;
-			
 			UIPauseMenu.Hide();
 		}
 		

@@ -31,6 +31,8 @@ namespace ELETD_UI
 		public Text Damage;
 		public GameObject DamageTypeArea;
 		public Image DamageType;
+		public Text BestAgainst;
+		public Text WorstAgainst;
 		public Text Speed;
 		public Text Range;
 
@@ -211,6 +213,8 @@ namespace ELETD_UI
 			{
 				DamageTypeArea.SetActive(false);
 			}
+			BestAgainst.text = TowerUtility.GetBestAgainst(tower.Number);
+			WorstAgainst.text = TowerUtility.GetWorstAgainst(tower.Number);
 			Speed.text = tower.CoolDown.ToString();
 			Range.text = tower.Range.ToString();
 			Splash.text = tower.AOERadius.ToString();

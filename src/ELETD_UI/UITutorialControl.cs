@@ -142,9 +142,9 @@ namespace ELETD_UI {
 
 		public IEnumerator Start(){
 			// Waits one frame before reading the wave ID. An ID of 0 or more means play has begun,
-			// so the tutorial does not start.
+			// as in a loaded game, so the tutorial does not start: its hints stay off.
 			yield return null;
-			if(SpawnManager.GetCurrentWaveID()>=0) yield break;		//game started before tutorial
+			if(SpawnManager.GetCurrentWaveID()>=0){ enabled=false; yield break; }		//game started before tutorial
 
 			StartCoroutine(DelayPopupRoutine(initialManaPopup, 0.25f));
 		}

@@ -7,11 +7,10 @@ namespace EleTD
 	public static class EleBuildSetting
 	{
 		const bool pcVersion = true;
-		const bool developmentBuild = false;
 		const string version = "1.0";
 
 		public static bool IsPCVersion(){ return pcVersion; }
-		public static bool IsDevelopmentBuild(){ return developmentBuild; }
+		public static bool IsDevelopmentBuild(){ return UnityEngine.Debug.isDebugBuild; }
 		public static string GetVersion(){ return version; }
 	}
 }

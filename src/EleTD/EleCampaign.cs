@@ -24,6 +24,10 @@ public class EleCampaign : MonoBehaviour
     public static void SetupCampaign(int lvl)
     {
         level = lvl;
+        // Each level withholds only some towers; the rest are allowed, whatever the level before allowed.
+        EleMode.allowElementTower = true;
+        EleMode.allowPeriodicTower = true;
+        EleMode.allowCombineTower = true;
         if (level == 1)
         {
             List<int> resVal = new List<int> { 150, 0 };

@@ -9,7 +9,7 @@ namespace EleTD
 	/// <summary>
 	/// The pulses of the support and area towers. A tower's AbilitySupportRoutine calls its
 	/// Process method every few seconds with the tower, its position and its ability range in
-	/// design units (64.5 to a world unit).
+	/// design units (64.5 to a world unit). ProcessKill runs as a tower kills a creep.
 	/// </summary>
 	public static class EleTowerMechanicManager
 	{
@@ -103,6 +103,40 @@ namespace EleTD
 				}
 			}
 			AudioManager.PlaySound(tower.AbilitySound);
+		}
+		
+		/// <summary>
+		/// A creep the tower killed. Money pays 20% more of its bounty, 30% from level 2. Life
+		/// gives a life every 6 kills, 4 at level 2 and 2 at level 3, while the player has fewer
+		/// than 50. Darkness passes the damage left over past the creep's HP, taken back to the
+		/// tower's damage before the creep's armour, to the nearest creep within its ability range.
+		/// </summary>
+		public static void ProcessKill(UnitTower tower, UnitCreep creep)
+		{
+			if (tower.type == _TowerType.Money)
+			{
+				ObjectPoolManager.Spawn(EleTowerEffect.GetEffMoney(), creep.thisT.position, Quaternion.identity, 1.5f);
+				AudioManager.PlaySound(tower.AbilitySound);
+				ResourceManager.GainResource(creep.valueRsc.Select(x => Mathf.RoundToInt(x * (tower.level == 1 ? 0.2f : 0.3f))).ToList());
+			}
+			else if (tower.type == _TowerType.Life)
+			{
+				tower.killCounter += 1;
+				if (tower.killCounter % (8 - 2 * tower.level) == 0 && GameControl.GetPlayerLife() < 50)
+				{
+					ObjectPoolManager.Spawn(EleTowerEffect.GetEffLife(), creep.thisT.position, Quaternion.identity, 1.5f);
+					AudioManager.PlaySound(tower.AbilitySound);
+					GameControl.GainLife(1);
+				}
+			}
+			else if (tower.type == _TowerType.Darkness && creep.HP < 0)
+			{
+				UnitCreep next = GameControl.GetUnitWithinRange<UnitCreep>(creep.thisT.position, GameControl.CreepMask, tower.abilityRange)
+					.OrderBy(x => Vector3.Distance(x.thisT.position, creep.thisT.position)).FirstOrDefault();
+				if (next == null) return;
+				AudioManager.PlaySound(tower.AbilitySound);
+				next.ApplyDamage(-creep.HP / DamageTable.GetModifier(tower.damageType, creep.armorType), tower.damageType, tower.unitName, tower);
+			}
 		}
 		
 		/// <summary>

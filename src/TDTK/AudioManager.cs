@@ -260,7 +260,7 @@ namespace TDTK
 						musicSource.clip=musicList[Random.Range(0, musicList.Count)]; 
 					}
 					else{
-						musicSource.clip=musicList[currentTrackID]; 
+						musicSource.clip=musicList[(currentTrackID+1)%musicList.Count]; 
 						// The index wraps to 0 after the last track. With 3 tracks, 2 becomes 3
 						// and then resets to 0.
 						currentTrackID+=1;

@@ -95,6 +95,7 @@ namespace TDTK {
 			
 			// The argument is the mode value plus 2 in dev mode; e.g. mode 1 in dev mode passes 3.
 			EleLogic.Init((int)gameMode + (devMode ? 2 : 0));
+			TowerMaxCount = 0;
 
             EleLeaderBoard.LoadLocalList();
 
@@ -431,8 +432,7 @@ namespace TDTK {
         private static int TowerMaxCount = 0;
 
         /// <summary>
-        /// This keeps the highest tower count seen. Being static, it is not reset by loading a
-        /// scene.
+        /// This keeps the highest tower count of the game; Awake starts it again for each game.
         /// </summary>
         public static void SetTowerMaxCount()
         {

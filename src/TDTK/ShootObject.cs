@@ -9,7 +9,8 @@ namespace TDTK {
 	/// effect, calls the tower back, puts on the debuffs of the tower's type and deals the
 	/// tower's damage through its DamageMethod: to the target, or with splash to every creep in
 	/// the radius from AoeRadiusMethod. Ice and Root shots sweep a line instead, a WindStorm shot
-	/// becomes a tornado, and Water and Electricity shots bounce on to nearby creeps.
+	/// becomes a tornado, and Water and Electricity shots bounce on to nearby creeps. Earth,
+	/// Gunpowder, Flooding and Quake hits set off their tower's area damage.
 	/// </summary>
 	public class ShootObject : MonoBehaviour {
 		
@@ -119,7 +120,7 @@ namespace TDTK {
 			
 			// Effects that the tower's text puts on the target alone.
 			if(primary!=null){
-				if(srcTower.type==_TowerType.Fire) primary.FireTowerHit();
+				if(srcTower.type==_TowerType.Fire) primary.FireTowerHit(srcTower);
 				else if(srcTower.type==_TowerType.Flame) primary.FlameTowerDebuff(srcTower);
 				else if(srcTower.type==_TowerType.Geyser) primary.ApplyGeyserBuff(srcTower);
 			}
@@ -141,6 +142,22 @@ namespace TDTK {
 				List<UnitCreep> runicList=GameControl.GetUnitWithinRange<UnitCreep>(thisT.position, GameControl.CreepMask, srcTower.abilityRange);
 				for(int i=0; i<runicList.Count; i++) runicList[i].ApplyDamage(srcTower.abilityDamage, srcTower.damageType, srcTower.unitName, srcTower);
 			}
+			
+			// Earth's aftershock hits the same area half a second later for its ability share (half)
+			// of the damage. Gunpowder's shot bursts into four bombs, one to each diagonal of the hit
+			// at its ability range, each dealing the damage around it. Flooding leaves a flood that
+			// deals its ability damage each second for 4 seconds. Half of Quake's attacks deal its
+			// ability damage to every creep in the tower's range.
+			if(srcTower.type==_TowerType.Earth) srcTower.StartCoroutine(AreaDamageRoutine(srcTower, thisT.position, EleShootObjectManager.GetEarthSplashEffect(), 0.5f, 1, GetDamage(null)*srcTower.abilityEffectMultiplier));
+			else if(srcTower.type==_TowerType.Gunpowder){
+				for(int n=0; n<4; n++){
+					Vector3 bombPos=thisT.position+new Vector3(n<2 ? 1 : -1, 0, n%2==0 ? 1 : -1).normalized*srcTower.abilityRange/64.5f;
+					srcTower.StartCoroutine(AreaDamageRoutine(srcTower, bombPos, EleShootObjectManager.GetEarthSplashEffect(), 0, 1, GetDamage(null)));
+				}
+			}
+			else if(srcTower.type==_TowerType.Flooding) srcTower.StartCoroutine(AreaDamageRoutine(srcTower, thisT.position, EleTowerEffect.GetEffFlooding(), 1, 4, srcTower.abilityDamage));
+			else if(srcTower.type==_TowerType.Quake && Random.Range(0f, 1f)<=0.5f) srcTower.StartCoroutine(AreaDamageRoutine(srcTower, srcTower.thisT.position, EleTowerEffect.GetEffQuake(), 0, 1, srcTower.abilityDamage));
+			else if(srcTower.type==_TowerType.Obliteration) ObjectPoolManager.Spawn(EleTowerEffect.GetEffObliteration(), thisT.position, Quaternion.identity, 1.5f);
 			
 			if(Bounce()) return;
 			
@@ -243,6 +260,21 @@ namespace TDTK {
 				yield return new WaitForSeconds(1);
 			}
 			Finish();
+		}
+		
+		/// <summary>
+		/// count times, after each interval: shows the effect at pos and deals the damage to every
+		/// creep within the tower's ability range of it. It runs on the tower, as the shot is gone
+		/// by then.
+		/// </summary>
+		static IEnumerator AreaDamageRoutine(UnitTower tower, Vector3 pos, GameObject effect, float interval, int count, float damage){
+			for(int n=0; n<count; n++){
+				yield return new WaitForSeconds(interval);
+				ObjectPoolManager.Spawn(effect, pos, Quaternion.identity, 1.5f);
+				AudioManager.PlaySound(tower.AbilitySound);
+				List<UnitCreep> creepList=GameControl.GetUnitWithinRange<UnitCreep>(pos, GameControl.CreepMask, tower.abilityRange);
+				for(int i=0; i<creepList.Count; i++) creepList[i].ApplyDamage(damage, tower.damageType, tower.unitName, tower);
+			}
 		}
 		
 		void Finish(){

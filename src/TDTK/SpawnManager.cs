@@ -232,7 +232,9 @@ namespace TDTK {
 					return;
 				}
 			}
-			else if(currentWaveID+1==(EleMode.InExpressMode() ? 30 : 55)){
+			// The last regular wave and every boss wave after it are beaten waves: the fifth boss
+			// wave of classic (wave 60) earns its achievement.
+			else if(currentWaveID+1>=(EleMode.InExpressMode() ? 30 : 55)){
 				if(onBeatWaveE!=null) onBeatWaveE(GameControl.GetGameDuration());
 				GameControl.PlayerHasWon();
 				

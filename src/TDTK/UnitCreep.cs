@@ -286,6 +286,7 @@ namespace TDTK
             if (GeyserTowerList.Count > 0) ActivateGeyserDebuff();
             ClearCreepAbilityIndicator();
             ResourceManager.GainResource(valueRsc);
+            if (killerUnit != null) EleTD.EleTowerMechanicManager.ProcessKill(killerUnit.GetUnitTower(), this);
 
             if (isEleBoss >= 0)
             {
@@ -713,13 +714,20 @@ namespace TDTK
         }
         /// <summary>
         /// Overlapping hits are counted, so the red tint stays until the last 3 s timer has ended.
+        /// Each hit burns for the tower's ability damage once a second for those 3 s.
         /// </summary>
-        public void FireTowerHit() { StartCoroutine(_FireTowerHit()); }
-        IEnumerator _FireTowerHit()
+        public void FireTowerHit(UnitTower tower) { StartCoroutine(_FireTowerHit(tower)); }
+        IEnumerator _FireTowerHit(UnitTower tower)
         {
             fireTowerHit++;
             this.spAnim.SetTint(Color.red);
-            yield return new WaitForSeconds(3f);
+            for (int i = 0; i < 3; i++)
+            {
+                yield return new WaitForSeconds(1f);
+                ApplyDamage(tower.abilityDamage, tower.damageType, "Fire-effect (lvl" + tower.level + ")", tower);
+            }
+            // A burn that killed the creep finds its stacks already cleared with its buffs.
+            if (dead) yield break;
             fireTowerHit--;
             if (fireTowerHit == 0) this.spAnim.SetTint(Color.white);
         }

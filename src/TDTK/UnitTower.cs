@@ -93,6 +93,7 @@ namespace TDTK
         
         
         private int attackCounter = 0;
+        [HideInInspector] public int killCounter = 0;
         [HideInInspector] public Unit lastTargetAttacked;
         protected float lastShootTime;
 
@@ -987,7 +988,8 @@ namespace TDTK
             isClone=true;
             cloneParent=tower;
 
-            cloneParentID = tower.instanceID;
+            // A clone loaded without its parent keeps the parent ID it was saved with.
+            if(tower!=null) cloneParentID = tower.instanceID;
 
             GameControl.TrickeryClones +=1;
 

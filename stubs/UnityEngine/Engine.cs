@@ -162,9 +162,11 @@ namespace UnityEngine {
 			return m == null ? null : Call(mb, m);
 		}
 
+		// Only scripts that were on and started when the pass began get the message; one turned off or destroyed during the
+		// pass is skipped, one turned on during it waits for the next pass.
 		static void CallAll(string name) {
-			foreach (MonoBehaviour mb in behaviours.ToArray()) {
-				if (!mb.started || !mb.onEnableCalled || mb.destroyed) continue;
+			foreach (MonoBehaviour mb in behaviours.FindAll(b => b.started && b.onEnableCalled && !b.destroyed)) {
+				if (!mb.onEnableCalled || mb.destroyed) continue;
 				MethodInfo m = FindMethod(mb.GetType(), name);
 				if (m != null) Call(mb, m);
 			}
@@ -332,6 +334,10 @@ namespace UnityEngine {
 				}
 			}
 			if (src is Behaviour) ((Behaviour)dst).isEnabled = ((Behaviour)src).isEnabled;
+			// A button keeps the calls its scene set up.
+			if (src is UI.Button)
+				foreach (Events.PersistentCall c in ((UI.Button)src).onClick.persistentCalls)
+					((UI.Button)dst).onClick.persistentCalls.Add(new Events.PersistentCall { target = (Object)CopyValue(c.target, map), method = c.method, argument = c.argument });
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map) {

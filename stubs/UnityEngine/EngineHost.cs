@@ -15,6 +15,8 @@ namespace UnityEngine {
 		public static bool PointerOverUI;
 		// Set when a script calls Application.Quit.
 		public static bool QuitRequested;
+		// Whether the player runs as a development build (Debug.isDebugBuild).
+		public static bool DevelopmentBuild;
 		// Every clip an AudioSource played, in order.
 		public static readonly List<AudioClip> PlayedSounds = new List<AudioClip>();
 		// Errors the engine reported: exceptions thrown by scripts, coroutines on inactive objects, messages with no receiver.
@@ -27,6 +29,12 @@ namespace UnityEngine {
 		public static void RegisterResource(string name, Func<Object> build) {
 			Resources.builders[name] = build;
 			Resources.loaded.Remove(name);
+		}
+
+		// Sets up a call on the event as a scene or prefab holds it (the editor's persistent listener): the method of one of
+		// its objects, with the argument. A copy made by Instantiate keeps the call, aimed at the copy of that object.
+		public static void AddPersistentListener<T>(Events.UnityEvent unityEvent, Events.UnityAction<T> call, T argument) {
+			unityEvent.persistentCalls.Add(new Events.PersistentCall { target = (Object)call.Target, method = call.Method, argument = argument });
 		}
 
 		// Replaces the scene at once, as Application.LoadLevel does at the end of a frame.
@@ -63,8 +71,17 @@ namespace UnityEngine {
 			FrameLength = 1f / 60f;
 			PointerOverUI = false;
 			QuitRequested = false;
+			DevelopmentBuild = false;
+			GUI.drawn.Clear(); GUI.drawnFrame = -1;
 			PlayedSounds.Clear();
 			Errors.Clear();
+		}
+
+		// The immediate-mode buttons drawn in the last frame, each with its rectangle (y from the top of the screen) and caption.
+		public static List<KeyValuePair<Rect, string>> GuiButtons() {
+			List<KeyValuePair<Rect, string>> list = new List<KeyValuePair<Rect, string>>();
+			if (GUI.drawnFrame == Time.frame) list.AddRange(GUI.drawn);
+			return list;
 		}
 
 		internal static void Write(string line) {

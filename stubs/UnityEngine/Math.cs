@@ -178,6 +178,7 @@ namespace UnityEngine {
 		internal float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		internal bool Contains(float px, float py) { return px >= x && px < x + width && py >= y && py < y + height; }
+		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 	}
 
 

@@ -70,8 +70,14 @@ namespace UnityEngine {
 
 
 	public static class GUI {
+		// The buttons drawn in the frame numbered drawnFrame, with their captions, as the screen shows them.
+		internal static int drawnFrame = -1;
+		internal static readonly List<KeyValuePair<Rect, string>> drawn = new List<KeyValuePair<Rect, string>>();
+
 		// True in the frame the left mouse button went down inside the rectangle (GUI rectangles count y from the top of the screen).
 		public static bool Button(Rect position, string text) {
+			if (drawnFrame != Time.frame) { drawn.Clear(); drawnFrame = Time.frame; }
+			drawn.Add(new KeyValuePair<Rect, string>(position, text));
 			Vector3 m = Input.mousePosition;
 			return Input.GetMouseButtonDown(0) && position.Contains(m.x, Screen.height - m.y);
 		}

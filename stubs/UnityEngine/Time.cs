@@ -81,6 +81,8 @@ namespace UnityEngine {
 
 	// Log lines go to EngineHost.Log, if the host set one.
 	public static class Debug {
+		// True in a development build, as the host runs it (EngineHost.DevelopmentBuild).
+		public static bool isDebugBuild { get { return EngineHost.DevelopmentBuild; } }
 		public static void Log(object message) { EngineHost.Write(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { EngineHost.Write("Warning: " + (message == null ? "Null" : message.ToString())); }
 	}

@@ -7,12 +7,23 @@ namespace UnityEngine.Events {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	// Listeners are called in the order they were added.
+	// Listeners are called in the order they were added, after the calls the scene set up (EngineHost.AddPersistentListener).
 	public class UnityEvent {
 		readonly List<UnityAction> listeners = new List<UnityAction>();
+		internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		public void Invoke() {
+			foreach (PersistentCall c in persistentCalls.ToArray()) c.method.Invoke(c.target, new[] { c.argument });
+			foreach (UnityAction a in listeners.ToArray()) a();
+		}
+	}
+
+	// A call that a scene or prefab holds on an event: a method of one of its objects, with its argument.
+	internal class PersistentCall {
+		internal Object target;
+		internal System.Reflection.MethodInfo method;
+		internal object argument;
 	}
 
 	public class UnityEvent<T0> {

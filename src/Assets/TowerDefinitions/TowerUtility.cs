@@ -384,18 +384,32 @@ namespace Assets.TowerDefinitions
 
         #region GetWorstAgainst
 
+        /// <summary>
+        /// The element whose creeps take half damage from this tower's damage type; empty for
+        /// Composite, which halves against none.
+        /// </summary>
         public static string GetWorstAgainst(int number)
         {
-            return string.Empty;
+            var elements = TowerElementDamage.GetElementItems();
+            var worst = elements[GetTowerByNumber(number).DamageType].Damage.FirstOrDefault(x => x.Percent <= 0.5f);
+
+            return worst != null ? elements[worst.Element].Name : string.Empty;
         }
 
         #endregion GetWorstAgainst
 
         #region GetBestAgainst
 
+        /// <summary>
+        /// The element whose creeps take double damage from this tower's damage type; empty for
+        /// Composite, which doubles against none.
+        /// </summary>
         public static string GetBestAgainst(int number)
         {
-            return string.Empty;
+            var elements = TowerElementDamage.GetElementItems();
+            var best = elements[GetTowerByNumber(number).DamageType].Damage.FirstOrDefault(x => x.Percent >= 2f);
+
+            return best != null ? elements[best.Element].Name : string.Empty;
         }
 
         #endregion GetBestAgainst

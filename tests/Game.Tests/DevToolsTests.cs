@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using EleTD;
+using Example;
+using TDTK;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+
+	// The developer's tools: the game scene played in dev mode with the tower-filling tool, the log of a development
+	// build, the version label.
+	public class DevToolsTests : EngineTest {
+		readonly StringWriter screen = new StringWriter();
+
+		// Runs the commands as the program does, from the scene if one is named; returns the screen so far.
+		string Play(string scene, params string[] commands) {
+			Program.Out = screen;
+			try {
+				if (scene != null) Program.Start(scene);
+				foreach (string command in commands) Program.Execute(command);
+			}
+			finally { Program.Out = Console.Out; }
+			return screen.ToString();
+		}
+
+		[Fact]
+		public void TheDevSceneHasDevResourcesAndBuildsTheShownTowerOnEveryPoint() {
+			string shown = Play(Scenes.Dev, "press >", "press Cannon", "wait 2");
+
+			Assert.Contains("Gold: 99999", shown);
+			Assert.Contains("Mana: 99", shown);
+			Assert.All(Enumerable.Range(0, 6), i => Assert.Equal(3, EleLogic.GetPlayerElementProgress(i)));
+			Assert.Contains("[<]  |  [Arrow]  |  [>]", shown);
+			Assert.Contains("[Cannon]", shown);
+			Assert.Equal(50, GameControl.GetPlayerLife());
+
+			Test_FillTower fill = (Test_FillTower)UnityEngine.Object.FindObjectOfType(typeof(Test_FillTower));
+			UnitTower[] towers = (UnitTower[])UnityEngine.Object.FindObjectsOfType(typeof(UnitTower));
+			Assert.All(fill.transformList, point => Assert.Single(towers, t => t.transform.position == point.position && t.type == _TowerType.Cannon));
+
+			// Back past the first prefab comes the last.
+			shown = Play(null, "press <", "press <");
+			Assert.Contains("[" + fill.towerPrefabList[fill.towerPrefabList.Count - 1].name + "]", shown);
+		}
+
+		[Fact]
+		public void DevModeKeepsItsManaAndEndsWithItsScene() {
+			Play(Scenes.Dev);
+			GameControl.GainMana(1);
+			GameControl.SetMana(0);
+			Assert.Equal(99, GameControl.GetMana());
+
+			EngineHost.LoadScene(Scenes.Game);
+			EngineHost.Step();
+			Assert.False(EleMode.InDevMode());
+			Assert.Equal(250, ResourceManager.GetResourceValue(0));
+			Assert.Equal(0, GameControl.GetMana());
+			Assert.Equal(0, EleLogic.GetPlayerElementProgress(0));
+		}
+
+		[Fact]
+		public void TheLogOfADevelopmentBuildKeepsTheLastFiftyMessagesNumberedAndPausesTheGame() {
+			EngineHost.DevelopmentBuild = true;
+			Assert.Contains("Version: 1.0", Play(Scenes.Dev, "press ShowLog"));
+
+			for (int i = 1; i <= 60; i++) UILog.Show1("message " + i);
+			EngineHost.Step();
+			string[] lines = UILog.instance.label.text.Split('\n');
+			Assert.Equal(50, lines.Length);
+			Assert.Equal("11. message 11", lines[0]);
+			Assert.Equal(10 + 50 * 16, UILog.instance.contRect.sizeDelta.y);
+
+			Play(null, "press PauseLog");
+			Assert.Equal(0, Time.timeScale);
+			Play(null, "press PauseLog", "press ClearLog", "press CloseLog");
+			Assert.Equal(1, Time.timeScale);
+			UILog.Show1("while closed");
+			Assert.Equal("", UILog.instance.label.text);
+		}
+
+		[Fact]
+		public void OtherBuildsShowNoLog() {
+			string shown = Play(Scenes.Game);
+			Assert.Contains("Version: 1.0", shown);
+			Assert.DoesNotContain("ShowLog", shown);
+			Assert.False(UILog.instance.gameObject.activeInHierarchy);
+		}
+	}
+}
