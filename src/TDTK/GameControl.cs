@@ -96,6 +96,7 @@ namespace TDTK {
 			// The argument is the mode value plus 2 in dev mode; e.g. mode 1 in dev mode passes 3.
 			EleLogic.Init((int)gameMode + (devMode ? 2 : 0));
 			TowerMaxCount = 0;
+			TrickeryClones = 0;
 
             EleLeaderBoard.LoadLocalList();
 
@@ -520,6 +521,7 @@ namespace TDTK {
         public static void StartGame()
         {
             instance.gameStarted = true;
+            AudioManager.OnGameStart();
 
             if (!EleSave.IsSaveExist())
                 gameDuration = 0;

@@ -32,7 +32,7 @@ namespace Game.Tests {
 			Do("wait 3");
 
 			// Each event's sound, in the order of the events.
-			string[] events = { "gainEleWaterSound", "towerConstructingSound", "towerConstructedSound", "gainEleWaterSound", "towerUpgradedSound",
+			string[] events = { "gainEleWaterSound", "towerConstructingSound", "towerConstructedSound", "gainEleWaterSound", "towerUpgradedSound", "gameStartSound",
 				"newWaveSound", "waveClearedSound", "towerSoldSound", "gameLostSound" };
 			int next = 0;
 			foreach (string name in Played()) if (next < events.Length && name == events[next]) next++;
