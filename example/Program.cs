@@ -136,12 +136,16 @@ namespace Example {
 
 		// ---- the player's clicks on the screen's widgets
 
-		// The frontmost of the buttons of that name, where the player can see it.
-		static void Press(string name) {
-			Button found = null;
-			foreach (Button button in (Button[])UnityEngine.Object.FindObjectsOfType(typeof(Button)))
-				if (string.Equals(button.name, name, StringComparison.OrdinalIgnoreCase) && Visible(button.transform)) found = button;
+		// The frontmost of the widgets of that name, where the player can see it.
+		static T Find<T>(string name) where T : Selectable {
+			T found = null;
+			foreach (T widget in (T[])UnityEngine.Object.FindObjectsOfType(typeof(T)))
+				if (string.Equals(widget.name, name, StringComparison.OrdinalIgnoreCase) && Visible(widget.transform)) found = widget;
+			return found;
+		}
 
+		static void Press(string name) {
+			Button found = Find<Button>(name);
 			if (found == null) {
 				// A button the scripts draw themselves is pressed by its caption, with a click at its middle.
 				foreach (KeyValuePair<Rect, string> drawn in EngineHost.GuiButtons())
@@ -164,10 +168,7 @@ namespace Example {
 		}
 
 		static void Slide(string name, float value) {
-			Slider found = null;
-			foreach (Slider slider in (Slider[])UnityEngine.Object.FindObjectsOfType(typeof(Slider)))
-				if (string.Equals(slider.name, name, StringComparison.OrdinalIgnoreCase) && Visible(slider.transform)) found = slider;
-
+			Slider found = Find<Slider>(name);
 			if (found == null) Out.WriteLine("(no slider " + name + " on the screen)");
 			else if (!found.interactable || !Interactable(found.transform)) Out.WriteLine("(" + found.name + " can't be moved now)");
 			else {
@@ -177,10 +178,7 @@ namespace Example {
 		}
 
 		static void TypeInto(string name, string text) {
-			InputField found = null;
-			foreach (InputField field in (InputField[])UnityEngine.Object.FindObjectsOfType(typeof(InputField)))
-				if (string.Equals(field.name, name, StringComparison.OrdinalIgnoreCase) && Visible(field.transform)) found = field;
-
+			InputField found = Find<InputField>(name);
 			if (found == null) Out.WriteLine("(no input field " + name + " on the screen)");
 			else {
 				found.text = text;

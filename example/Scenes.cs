@@ -43,7 +43,6 @@ namespace Example {
 			}
 			EngineHost.RegisterResource("UITutorial_Classic", () => BuildTutorial("UITutorial_Classic"));
 			EngineHost.RegisterResource("UITutorial_Express", () => BuildTutorial("UITutorial_Express"));
-			EngineHost.RegisterResource("AudioManager", BuildAudioManager);
 		}
 
 
@@ -248,11 +247,7 @@ namespace Example {
 			mainControl.buttonEleList.Add(Btn("EleOptionButton1", mainControl.towerPanel.transform, ""));
 
 			UIHUD hud = Obj("HUD", canvas.transform).AddComponent<UIHUD>();
-			hud.lbLife = Txt("Life", hud.transform);
-			hud.lbGold = Txt("Gold", hud.transform);
-			hud.lbMana = Txt("Mana", hud.transform);
-			hud.lbWave = Txt("Wave", hud.transform);
-			hud.lbInterest = Txt("Interest", hud.transform);
+			FillWidgets(hud);
 			hud.buttonFastForward = Btn("FastForward", hud.transform);
 			hud.buttonPause = Btn("Pause", hud.transform);
 			hud.buttonWaveInfo = Btn("WaveInfo", hud.transform);
@@ -406,9 +401,9 @@ namespace Example {
 		}
 
 
-		// ---- the resources
+		// ---- the audio manager that each scene holds, and the resources
 
-		public static UnityEngine.Object BuildAudioManager() {
+		public static void BuildAudioManager() {
 			GameObject obj = new GameObject();
 			obj.name = "AudioManager";
 			AudioManager audioManager = obj.AddComponent<AudioManager>();
@@ -417,7 +412,6 @@ namespace Example {
 			// The playlist: three tracks of a minute.
 			audioManager.musicList = new List<AudioClip>();
 			for (int i = 0; i < 3; i++) audioManager.musicList.Add(new AudioClip { name = "Music" + (i + 1), length = 60 });
-			return obj;
 		}
 
 		// The tutorial of a mode: the hint popups that its control opens on game events, and the

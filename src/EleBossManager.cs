@@ -40,7 +40,6 @@ public class EleBossManager {
 		UnitCreep boss=SpawnManager.SpawnCreep(subWave, SpawnManager.GetCurrentWaveID());
 		boss.isEleBoss=element;
 		
-		bossList.RemoveAll(x => x==null);
 		bossList.Add(boss);
 		
 		return boss;

@@ -78,17 +78,15 @@ namespace ELETD_UI{
 		/// Creep icons: 0 Composite, 1-6 the elements. Ability icons by _EleCreepSpecial, none for None.
 		/// Each is a blank sprite named after what it shows, made on first use and kept.
 		/// </summary>
-		public static Sprite GetEleIcon(int idx){ return GetIcon("Element_", idx, 7); }
-		public static Sprite GetCreepIcon(int typeIdx){ return GetIcon("Creep_", typeIdx, 7); }
+		public static Sprite GetEleIcon(int idx){ return GetIcon("Element_"+idx); }
+		public static Sprite GetCreepIcon(int typeIdx){ return GetIcon("Creep_"+typeIdx); }
 		public static Sprite GetCAbilityIcon(int ability){
 			if(ability==(int)_EleCreepSpecial.None) return null;
-			return GetIcon("Ability_", ability, 11);
+			return GetIcon("Ability_"+ability);
 		}
 		
 		private static Dictionary<string, Sprite> iconList=new Dictionary<string, Sprite>();
-		static Sprite GetIcon(string prefix, int idx, int count){
-			if(idx<0 || idx>=count) return null;
-			string name=prefix+idx;
+		static Sprite GetIcon(string name){
 			if(!iconList.ContainsKey(name)) iconList[name]=new Sprite{ name=name };
 			return iconList[name];
 		}

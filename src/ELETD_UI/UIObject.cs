@@ -5,7 +5,7 @@ namespace ELETD_UI{
 
 	/// <summary>
 	/// A UI element set up from its root object. Init fills what is still unset from the root and its
-	/// direct children: a child named "Label" or "Text" gives the label, "Icon" or "Image" the icon.
+	/// direct children: a child named "Label" gives the label, "Icon" the icon.
 	/// </summary>
 	[System.Serializable]
 	public class UIObject{
@@ -20,8 +20,8 @@ namespace ELETD_UI{
 			if(rectT==null) rectT=rootObj.GetComponent<RectTransform>();
 			
 			foreach(Transform child in rootObj.transform){
-				if(label==null && (child.name=="Label" || child.name=="Text")) label=child.GetComponent<Text>();
-				else if(imgIcon==null && (child.name=="Icon" || child.name=="Image")) imgIcon=child.GetComponent<Image>();
+				if(label==null && child.name=="Label") label=child.GetComponent<Text>();
+				else if(imgIcon==null && child.name=="Icon") imgIcon=child.GetComponent<Image>();
 			}
 		}
 		

@@ -139,15 +139,19 @@ namespace EleTD
 			}
 		}
 		
-		/// <summary>
-		/// The tower's damage on one creep through its DamageMethod, with the blacksmith's buff on
-		/// top as on its shots.
-		/// </summary>
 		static float GetDamage(UnitTower tower, Unit creep)
 		{
-			Attack attack = new Attack { SourceTower = tower, SourceUnit = tower, TargetUnit = creep, Shoot = null, AttackCount = tower.GetAttackCounter() };
-			float damage = tower.DamageMethod(tower.GetDamage(), attack);
-			if (tower.blacksmithBuff > 0) damage += damage * tower.blacksmithBuffMultiplier;
+			return GetDamage(new Attack { SourceTower = tower, SourceUnit = tower, TargetUnit = creep, Shoot = null, AttackCount = tower.GetAttackCounter() });
+		}
+		
+		/// <summary>
+		/// The attack's damage through its tower's DamageMethod, with the blacksmith's buff on top,
+		/// as the tower panel shows it.
+		/// </summary>
+		public static float GetDamage(Attack attack)
+		{
+			float damage = attack.SourceTower.DamageMethod(attack.SourceTower.GetDamage(), attack);
+			if (attack.SourceTower.blacksmithBuff > 0) damage += damage * attack.SourceTower.blacksmithBuffMultiplier;
 			return damage;
 		}
 	}

@@ -192,7 +192,7 @@ namespace TDTK {
 		/// Towers within range of pos. range and rangeMin are in design units, 64.5 to a world unit,
 		/// as tower data gives them.
 		/// </summary>
-		public static List<UnitTower> GetTowerWithinRange(Vector3 pos, float range, float rangeMin=0){
+		public static List<UnitTower> GetTowerWithinRange(Vector3 pos, float range, float rangeMin){
 			float rangeW=range/64.5f;
 			float rangeMinW=rangeMin/64.5f;
 			

@@ -101,7 +101,7 @@ namespace TDTK {
 		void Hit(){
 			if(hitEffect!=null) ObjectPoolManager.Spawn(hitEffect, thisT.position, Quaternion.identity, 1.5f);
 			
-			if(callback!=null) callback();
+			callback();
 			
 			if(type==_ShootObjectType.WindStorm){
 				shot=false;
@@ -180,13 +180,8 @@ namespace TDTK {
 		}
 		
 		float GetDamage(Unit tgtUnit){
-			Attack attack=new Attack{ SourceTower=srcTower, SourceUnit=attInstance.srcUnit, 
-				TargetUnit=tgtUnit, Shoot=this, AttackCount=attInstance.GetAttackCount() };
-			
-			float damage=srcTower.DamageMethod(srcTower.GetDamage(), attack);
-			
-			// The blacksmith's buff adds its multiplier on top, as the tower panel shows it.
-			if(srcTower.blacksmithBuff>0) damage+=damage*srcTower.blacksmithBuffMultiplier;
+			float damage=EleTowerMechanicManager.GetDamage(new Attack{ SourceTower=srcTower, SourceUnit=attInstance.srcUnit, 
+				TargetUnit=tgtUnit, Shoot=this, AttackCount=attInstance.GetAttackCount() });
 			
 			// Water's bounce deals the tower's ability share (25%) of its damage.
 			if(chainShootCount>0 && srcTower.type==_TowerType.Water) damage*=srcTower.abilityEffectMultiplier;
@@ -207,7 +202,7 @@ namespace TDTK {
 			UnitCreep next=null;
 			float nearest=0;
 			for(int i=0; i<creepList.Count; i++){
-				if(creepList[i].dead || hitList.Contains(creepList[i])) continue;
+				if(hitList.Contains(creepList[i])) continue;
 				float dist=Vector3.Distance(thisT.position, creepList[i].thisT.position);
 				if(next==null || dist<nearest){ next=creepList[i]; nearest=dist; }
 			}
@@ -240,7 +235,7 @@ namespace TDTK {
 			
 			if(end){
 				if(hitEffect!=null) ObjectPoolManager.Spawn(hitEffect, thisT.position, Quaternion.identity, 1.5f);
-				if(callback!=null) callback();
+				callback();
 				Finish();
 			}
 		}

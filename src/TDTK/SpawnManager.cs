@@ -253,7 +253,7 @@ namespace TDTK {
 		/// Live creeps within range of pos. range and rangeMin are in design units, 64.5 to a world
 		/// unit, as tower data gives them.
 		/// </summary>
-		public static List<UnitCreep> GetCreepWithinRange(Vector3 pos, float range, float rangeMin=0, bool debug=false){
+		public static List<UnitCreep> GetCreepWithinRange(Vector3 pos, float range, float rangeMin, bool debug){
 			float rangeW=range/64.5f;
 			float rangeMinW=rangeMin/64.5f;
 			

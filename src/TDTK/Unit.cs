@@ -106,8 +106,7 @@ namespace TDTK {
 		}
 		
 		void ScanForTarget(){
-			UnitTower tower = GetUnitTower();
-			float rangeMin = tower != null ? tower.minRange : 0;
+			float rangeMin = GetUnitTower().minRange;
 			
 			if(target != null && !target.dead && target.thisObj.activeInHierarchy){
 				float dist = Vector3.Distance(thisT.position, target.thisT.position);
@@ -121,7 +120,6 @@ namespace TDTK {
 			float best = 0;
 			for(int i = 0; i < creepList.Count; i++){
 				UnitCreep creep = creepList[i];
-				if(creep.dead) continue;
 				
 				float value = 0;
 				if(targetPriority == _TargetPriority.Nearest) value = -Vector3.Distance(thisT.position, creep.thisT.position);

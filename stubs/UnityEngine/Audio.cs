@@ -8,26 +8,25 @@ namespace UnityEngine {
 
 
 	public class AudioListener {
-		static float vol = 1f;
-		public static float volume { get { return vol; } set { vol = value; } }
+		public static float volume { get; set; } = 1f;
 	}
 
 
 	// Play adds the clip to EngineHost.PlayedSounds; the source counts as playing until the clip's length has passed (or for ever when looping).
 	public class AudioSource : Behaviour {
 		internal AudioClip currentClip;
-		internal bool isLooping, ignoreListener, playAtAwake = true, playing;
-		internal float vol = 1f, startedAt;
+		internal bool playing;
+		internal float startedAt;
 
 		// Assigning a clip stops the sound that was playing.
 		public AudioClip clip { get { return currentClip; } set { currentClip = value; playing = false; } }
-		public bool loop { get { return isLooping; } set { isLooping = value; } }
-		public float volume { get { return vol; } set { vol = value; } }
-		public bool ignoreListenerVolume { get { return ignoreListener; } set { ignoreListener = value; } }
-		public bool playOnAwake { get { return playAtAwake; } set { playAtAwake = value; } }
+		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
+		public bool ignoreListenerVolume { get; set; }
+		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying {
-			get { return playing && currentClip != null && (isLooping || Time.realtimeSinceStartup - startedAt < currentClip.length); }
+			get { return playing && currentClip != null && (loop || Time.realtimeSinceStartup - startedAt < currentClip.length); }
 		}
 
 		public void Play() {

@@ -8,11 +8,10 @@ namespace UnityEngine {
 
 	public sealed class Coroutine {
 		internal MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal bool done;
 		internal int waitFrame;
 		internal double waitTime = double.NegativeInfinity;
-		internal Coroutine waitFor;
 	}
 
 
@@ -61,7 +60,6 @@ namespace UnityEngine {
 				}
 			}
 			if (type == typeof(RectTransform)) return MakeRectTransform(go);
-			if (type == typeof(Transform)) return go.trans;
 
 			Component comp = (Component)Activator.CreateInstance(type, true);
 			comp.go = go;
@@ -74,19 +72,13 @@ namespace UnityEngine {
 			return comp;
 		}
 
-		// Adding a RectTransform replaces the object's Transform, keeping its place in the hierarchy.
+		// Adding a RectTransform replaces the Transform of a new object, before it is placed or given a parent or children.
 		static RectTransform MakeRectTransform(GameObject go) {
-			Transform old = go.trans;
-			if (old is RectTransform) return (RectTransform)old;
 			RectTransform rt = new RectTransform();
 			rt.go = go;
-			rt.localPos = old.localPos; rt.localRot = old.localRot; rt.localScl = old.localScl;
-			rt.parentT = old.parentT;
-			if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = rt;
-			foreach (Transform child in old.children) { child.parentT = rt; rt.children.Add(child); }
+			go.trans.destroyed = true;
 			go.components[0] = rt;
 			go.trans = rt;
-			old.destroyed = true;
 			return rt;
 		}
 
@@ -109,7 +101,7 @@ namespace UnityEngine {
 					mb.awoken = true;
 					CallMessage(mb, "Awake");
 				}
-				bool on = go.activeInHierarchy && mb.isEnabled && !mb.destroyed;
+				bool on = go.activeInHierarchy && mb.isEnabled;
 				if (on && !mb.onEnableCalled) {
 					mb.onEnableCalled = true;
 					if (!mb.started && !startQueue.Contains(mb)) startQueue.Add(mb);
@@ -145,8 +137,7 @@ namespace UnityEngine {
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				found = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (found != null && !found.IsAbstract) break;
-				found = null;
+				if (found != null) break;
 			}
 			methods[key] = found;
 			return found;
@@ -213,7 +204,6 @@ namespace UnityEngine {
 
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.done || Time.frame < co.waitFrame || Time.timeNow + 1e-5 < co.waitTime) continue;
-				if (co.waitFor != null && !co.waitFor.done) continue;
 				Advance(co);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -239,39 +229,28 @@ namespace UnityEngine {
 		// ---- coroutines
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine) {
-			if (mb.destroyed || mb.gameObject == null || !mb.gameObject.activeInHierarchy) {
+			if (mb.destroyed || !mb.gameObject.activeInHierarchy) {
 				LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine();
 			co.owner = mb;
-			co.stack.Push(routine);
+			co.routine = routine;
 			coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		// Runs the routine to its next wait: null waits a frame, WaitForSeconds waits in scaled time (at least a frame),
-		// an IEnumerator runs nested at once, a Coroutine is waited for.
+		// Runs the routine to its next wait: null waits a frame, WaitForSeconds waits in scaled time (at least a frame).
 		static void Advance(Coroutine co) {
-			while (!co.done) {
-				if (co.stack.Count == 0) { co.done = true; return; }
-				IEnumerator top = co.stack.Peek();
-				bool more;
-				try { more = top.MoveNext(); }
-				catch (Exception e) { LogException(e); co.done = true; return; }
-				if (co.done) return;
-				if (!more) { co.stack.Pop(); continue; }
-				object y = top.Current;
-				co.waitFrame = Time.frame + 1;
-				co.waitTime = double.NegativeInfinity;
-				co.waitFor = null;
-				if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
-				if (y is Coroutine && ((Coroutine)y).done) continue;
-				if (y is Coroutine) co.waitFor = (Coroutine)y;
-				else if (y is WaitForSeconds) co.waitTime = Time.timeNow + ((WaitForSeconds)y).seconds;
-				return;
-			}
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { LogException(e); co.done = true; return; }
+			if (co.done) return;
+			if (!more) { co.done = true; return; }
+			WaitForSeconds wait = co.routine.Current as WaitForSeconds;
+			co.waitFrame = Time.frame + 1;
+			co.waitTime = wait != null ? Time.timeNow + wait.seconds : double.NegativeInfinity;
 		}
 
 		static void StopCoroutines(MonoBehaviour mb) {
@@ -285,7 +264,7 @@ namespace UnityEngine {
 			if (source == null && original is Component) source = ((Component)original).gameObject;
 			if (source == null) throw new ArgumentException("The Object you want to instantiate is null.");
 
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
 			BeginDefer();
 			GameObject clone;
@@ -366,12 +345,6 @@ namespace UnityEngine {
 			return v;
 		}
 
-		sealed class ReferenceComparer : IEqualityComparer<Object> {
-			internal static readonly ReferenceComparer Instance = new ReferenceComparer();
-			public bool Equals(Object a, Object b) { return ReferenceEquals(a, b); }
-			public int GetHashCode(Object o) { return o.instanceID; }
-		}
-
 		// ---- Destroy
 
 		internal static void Destroy(Object obj) {
@@ -392,8 +365,7 @@ namespace UnityEngine {
 				keepOnLoad.Remove(go);
 				return;
 			}
-			Component comp = obj as Component;
-			if (comp == null || comp is Transform) { obj.destroyed = true; return; }
+			Component comp = (Component)obj;
 			EndComponent(comp);
 			comp.go.components.Remove(comp);
 		}

@@ -11,8 +11,6 @@ namespace UnityEngine {
 		public static TextWriter Log;
 		// Length of one frame, in unscaled seconds.
 		public static float FrameLength = 1f / 60f;
-		// What EventSystem.current.IsPointerOverGameObject() answers.
-		public static bool PointerOverUI;
 		// Set when a script calls Application.Quit.
 		public static bool QuitRequested;
 		// Whether the player runs as a development build (Debug.isDebugBuild).
@@ -54,23 +52,23 @@ namespace UnityEngine {
 		public static void MouseDown(int button) { if (Input.mouseHeld.Add(button)) Input.mousePendingDown.Add(button); }
 		public static void MouseUp(int button) { if (Input.mouseHeld.Remove(button)) Input.mousePendingUp.Add(button); }
 		public static void SetMousePosition(float x, float y) { Input.mousePos = new Vector3(x, y, 0); }
-		public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
 
 		// Destroys every object (those kept across scene loads too) and clears time, input, registries and pending work.
+		// Set by the host while the pointer is over a UI element.
+		public static bool PointerOverUI;
+
 		public static void Reset() {
 			Engine.Clear();
 			Resources.builders.Clear();
 			Resources.loaded.Clear();
-			Physics.ignoredLayers.Clear();
 			Time.Reset();
 			Input.Reset();
 			Random.rng = new System.Random(0);
 			Application.levelName = "";
 			AudioListener.volume = 1f;
-			Screen.w = 1280; Screen.h = 720;
 			FrameLength = 1f / 60f;
-			PointerOverUI = false;
 			QuitRequested = false;
+			PointerOverUI = false;
 			DevelopmentBuild = false;
 			GUI.drawn.Clear(); GUI.drawnFrame = -1;
 			PlayedSounds.Clear();

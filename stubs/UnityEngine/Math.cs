@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 
 
@@ -132,8 +131,6 @@ namespace UnityEngine {
 			Vector3 t = Vector3.Cross(u, v) * 2;
 			return v + t * w + Vector3.Cross(u, t);
 		}
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 
@@ -169,8 +166,6 @@ namespace UnityEngine {
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 

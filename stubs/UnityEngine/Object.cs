@@ -44,7 +44,6 @@ namespace UnityEngine {
 			List<Object> list = new List<Object>();
 			foreach (GameObject go in Engine.objects.ToArray()) {
 				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) { list.Add(go); continue; }
 				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
 			Array result = Array.CreateInstance(type, list.Count);
@@ -79,14 +78,14 @@ namespace UnityEngine {
 		internal GameObject go;
 
 		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go != null ? go.transform : null; } }
+		public Transform transform { get { return go.transform; } }
 
 		public override string name {
-			get { return go != null ? go.name : base.name; }
-			set { if (go != null) go.name = value; else base.name = value; }
+			get { return go.name; }
+			set { go.name = value; }
 		}
 
-		internal override bool IsAlive { get { return !destroyed && (go == null || !go.destroyed); } }
+		internal override bool IsAlive { get { return !destroyed && !go.destroyed; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 
@@ -97,7 +96,7 @@ namespace UnityEngine {
 			return list.ToArray();
 		}
 		static void Collect<T>(GameObject obj, List<T> list) {
-			if (!obj.activeSelf) return;
+			if (!obj.activeSelfFlag) return;
 			foreach (Component c in obj.components) if (c is T) list.Add((T)(object)c);
 			foreach (Transform child in obj.transform.children.ToArray()) Collect(child.gameObject, list);
 		}
@@ -113,7 +112,7 @@ namespace UnityEngine {
 			set {
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (go != null) Engine.Refresh(go);
+				Engine.Refresh(go);
 			}
 		}
 	}
@@ -147,8 +146,6 @@ namespace UnityEngine {
 
 		public Transform transform { get { return trans; } }
 		public int layer { get; set; }
-
-		internal bool activeSelf { get { return activeSelfFlag; } }
 
 		// Active when it and every parent are active; an asset that is not in the scene is never active in the hierarchy.
 		public bool activeInHierarchy {
@@ -208,14 +205,12 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : Attribute {
-		internal readonly float height;
-		public SpaceAttribute(float height) { this.height = height; }
+		public SpaceAttribute(float height) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute {
-		internal readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -226,7 +221,6 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public class ContextMenu : Attribute {
-		internal readonly string menuItem;
-		public ContextMenu(string itemName) { menuItem = itemName; }
+		public ContextMenu(string itemName) { }
 	}
 }

@@ -78,10 +78,8 @@ namespace UnityEngine {
 	}
 
 
-	// Colliders on active objects, tested against layer masks. Layer pairs told to ignore each other are recorded; nothing here collides by itself.
+	// Colliders on active objects, tested against layer masks. Nothing here collides by itself, so there is no collision to ignore.
 	public static class Physics {
-		internal static readonly HashSet<long> ignoredLayers = new HashSet<long>();
-
 		static IEnumerable<Collider> Colliders(int layerMask) {
 			foreach (GameObject go in Engine.objects.ToArray()) {
 				if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
@@ -111,10 +109,7 @@ namespace UnityEngine {
 			return list.ToArray();
 		}
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) {
-			long key = Math.Min(layer1, layer2) * 64L + Math.Max(layer1, layer2);
-			if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
-		}
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 	}
 
 

@@ -8,14 +8,12 @@ namespace UnityEngine {
 
 
 	public class Material : Object {
-		internal readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		public void SetColor(string name, Color color) { colors[name] = color; }
+		public void SetColor(string name, Color color) { }
 	}
 
 
 	public class Mesh : Object {
-		internal CombineInstance[] combined;
-		public void CombineMeshes(CombineInstance[] combine) { combined = (CombineInstance[])combine.Clone(); }
+		public void CombineMeshes(CombineInstance[] combine) { }
 	}
 
 
@@ -26,10 +24,9 @@ namespace UnityEngine {
 
 
 	public class Renderer : Component {
-		internal bool isEnabled = true;
 		internal Material mat;
 
-		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool enabled { get; set; } = true;
 
 		// Reading the material gives the renderer one if it has none.
 		public Material material { get { if (mat == null) mat = new Material(); return mat; } set { mat = value; } }
@@ -38,10 +35,8 @@ namespace UnityEngine {
 
 
 	public class SpriteRenderer : Renderer {
-		internal Sprite currentSprite;
-		internal Color currentColor = Color.white;
-		public Sprite sprite { get { return currentSprite; } set { currentSprite = value; } }
-		public Color color { get { return currentColor; } set { currentColor = value; } }
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
 	}
 
 
@@ -55,17 +50,13 @@ namespace UnityEngine {
 	}
 
 
-	// Holds its emission settings; Emit adds particles and Clear removes them.
+	// Holds its emission settings; no particle is drawn, so Emit and Clear have nothing to change.
 	public class ParticleSystem : Component {
-		internal bool emission = true;
-		internal float rate = 10f, size = 1f;
-		internal int particleCount;
-
-		public bool enableEmission { get { return emission; } set { emission = value; } }
-		public float emissionRate { get { return rate; } set { rate = value; } }
-		public float startSize { get { return size; } set { size = value; } }
-		public void Emit(int count) { particleCount += count; }
-		public void Clear() { particleCount = 0; }
+		public bool enableEmission { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		public float startSize { get; set; } = 1f;
+		public void Emit(int count) { }
+		public void Clear() { }
 	}
 
 

@@ -57,11 +57,10 @@ namespace UnityEngine {
 
 	public static class Application {
 		internal static string levelName = "";
-		internal static int frameRate = -1;
 
 		// The stand-in runs as a desktop player.
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static int targetFrameRate { get { return frameRate; } set { frameRate = value; } }
+		public static int targetFrameRate { get; set; } = -1;
 		public static string loadedLevelName { get { return levelName; } }
 
 		// The scene is replaced at the end of the frame (see Engine.LoadLevelNow).
@@ -73,7 +72,7 @@ namespace UnityEngine {
 
 
 	public static class Screen {
-		internal static int w = 1280, h = 720;
+		internal const int w = 1280, h = 720;
 		public static int width { get { return w; } }
 		public static int height { get { return h; } }
 	}

@@ -29,18 +29,17 @@ namespace UnityEngine.Events {
 	public class UnityEvent<T0> {
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+		internal void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 	}
 }
 
 
 namespace UnityEngine.EventSystems {
 
-	// Answers whether the pointer is over a UI element, as the host sets it (EngineHost.PointerOverUI).
+	// Whether the pointer is over a UI element is what the host reports (EngineHost.PointerOverUI).
 	public class EventSystem {
 		static readonly EventSystem instance = new EventSystem();
 		public static EventSystem current { get { return instance; } }
-		public bool IsPointerOverGameObject() { return EngineHost.PointerOverUI; }
 		public bool IsPointerOverGameObject(int pointerId) { return EngineHost.PointerOverUI; }
 	}
 }
@@ -50,10 +49,9 @@ namespace UnityEngine {
 
 	public class CanvasGroup : Behaviour {
 		internal float alphaValue = 1f;
-		internal bool isInteractable = true, blocks = true;
 		public float alpha { get { return alphaValue; } set { alphaValue = value < 0 ? 0 : (value > 1 ? 1 : value); } }
-		public bool interactable { get { return isInteractable; } set { isInteractable = value; } }
-		public bool blocksRaycasts { get { return blocks; } set { blocks = value; } }
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
 	}
 }
 
@@ -61,8 +59,7 @@ namespace UnityEngine {
 namespace UnityEngine.UI {
 
 	public class Graphic : MonoBehaviour {
-		internal Color currentColor = Color.white;
-		public Color color { get { return currentColor; } set { currentColor = value; } }
+		public Color color { get; set; } = Color.white;
 	}
 
 
@@ -84,14 +81,12 @@ namespace UnityEngine.UI {
 
 
 	public class Image : Graphic {
-		internal Sprite currentSprite;
-		public Sprite sprite { get { return currentSprite; } set { currentSprite = value; } }
+		public Sprite sprite { get; set; }
 	}
 
 
 	public class Selectable : MonoBehaviour {
-		internal bool isInteractable = true;
-		public bool interactable { get { return isInteractable; } set { isInteractable = value; } }
+		public bool interactable { get; set; } = true;
 	}
 
 

@@ -17,7 +17,7 @@ namespace Game.Tests {
 		static bool Unlocked(acType type) { return AchievementManager.GetAchievement((int)type).IsUnlocked; }
 
 		static string[] Popups() {
-			UIAchievement popups = (UIAchievement)Object.FindObjectOfType(typeof(UIAchievement));
+			UIAchievement popups = Find<UIAchievement>();
 			return popups.itemList.Where(item => item.rootObj.activeInHierarchy).Select(item => item.label.text).ToArray();
 		}
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using EleTD;
 using Example;
@@ -11,23 +9,13 @@ namespace Game.Tests {
 
 	// The developer's tools: the game scene played in dev mode with the tower-filling tool, the log of a development
 	// build, the version label.
-	public class DevToolsTests : EngineTest {
-		readonly StringWriter screen = new StringWriter();
-
-		// Runs the commands as the program does, from the scene if one is named; returns the screen so far.
-		string Play(string scene, params string[] commands) {
-			Program.Out = screen;
-			try {
-				if (scene != null) Program.Start(scene);
-				foreach (string command in commands) Program.Execute(command);
-			}
-			finally { Program.Out = Console.Out; }
-			return screen.ToString();
-		}
+	public class DevToolsTests : GameTest {
 
 		[Fact]
 		public void TheDevSceneHasDevResourcesAndBuildsTheShownTowerOnEveryPoint() {
-			string shown = Play(Scenes.Dev, "press >", "press Cannon", "wait 2");
+			Program.Start(Scenes.Dev);
+			Do("press >", "press Cannon", "wait 2");
+			string shown = Screen.ToString();
 
 			Assert.Contains("Gold: 99999", shown);
 			Assert.Contains("Mana: 99", shown);
@@ -36,18 +24,18 @@ namespace Game.Tests {
 			Assert.Contains("[Cannon]", shown);
 			Assert.Equal(50, GameControl.GetPlayerLife());
 
-			Test_FillTower fill = (Test_FillTower)UnityEngine.Object.FindObjectOfType(typeof(Test_FillTower));
+			Test_FillTower fill = Find<Test_FillTower>();
 			UnitTower[] towers = (UnitTower[])UnityEngine.Object.FindObjectsOfType(typeof(UnitTower));
 			Assert.All(fill.transformList, point => Assert.Single(towers, t => t.transform.position == point.position && t.type == _TowerType.Cannon));
 
 			// Back past the first prefab comes the last.
-			shown = Play(null, "press <", "press <");
-			Assert.Contains("[" + fill.towerPrefabList[fill.towerPrefabList.Count - 1].name + "]", shown);
+			Do("press <", "press <");
+			Assert.Contains("[" + fill.towerPrefabList[fill.towerPrefabList.Count - 1].name + "]", Screen.ToString());
 		}
 
 		[Fact]
 		public void DevModeKeepsItsManaAndEndsWithItsScene() {
-			Play(Scenes.Dev);
+			Program.Start(Scenes.Dev);
 			GameControl.GainMana(1);
 			GameControl.SetMana(0);
 			Assert.Equal(99, GameControl.GetMana());
@@ -55,7 +43,7 @@ namespace Game.Tests {
 			EngineHost.LoadScene(Scenes.Game);
 			EngineHost.Step();
 			Assert.False(EleMode.InDevMode());
-			Assert.Equal(250, ResourceManager.GetResourceValue(0));
+			Assert.Equal(250, Gold());
 			Assert.Equal(0, GameControl.GetMana());
 			Assert.Equal(0, EleLogic.GetPlayerElementProgress(0));
 		}
@@ -63,7 +51,9 @@ namespace Game.Tests {
 		[Fact]
 		public void TheLogOfADevelopmentBuildKeepsTheLastFiftyMessagesNumberedAndPausesTheGame() {
 			EngineHost.DevelopmentBuild = true;
-			Assert.Contains("Version: 1.0", Play(Scenes.Dev, "press ShowLog"));
+			Program.Start(Scenes.Dev);
+			Do("press ShowLog");
+			Assert.Contains("Version: 1.0", Screen.ToString());
 
 			for (int i = 1; i <= 60; i++) UILog.Show1("message " + i);
 			EngineHost.Step();
@@ -72,9 +62,9 @@ namespace Game.Tests {
 			Assert.Equal("11. message 11", lines[0]);
 			Assert.Equal(10 + 50 * 16, UILog.instance.contRect.sizeDelta.y);
 
-			Play(null, "press PauseLog");
+			Do("press PauseLog");
 			Assert.Equal(0, Time.timeScale);
-			Play(null, "press PauseLog", "press ClearLog", "press CloseLog");
+			Do("press PauseLog", "press ClearLog", "press CloseLog");
 			Assert.Equal(1, Time.timeScale);
 			UILog.Show1("while closed");
 			Assert.Equal("", UILog.instance.label.text);
@@ -82,9 +72,9 @@ namespace Game.Tests {
 
 		[Fact]
 		public void OtherBuildsShowNoLog() {
-			string shown = Play(Scenes.Game);
-			Assert.Contains("Version: 1.0", shown);
-			Assert.DoesNotContain("ShowLog", shown);
+			Program.Start(Scenes.Game);
+			Assert.Contains("Version: 1.0", Screen.ToString());
+			Assert.DoesNotContain("ShowLog", Screen.ToString());
 			Assert.False(UILog.instance.gameObject.activeInHierarchy);
 		}
 	}

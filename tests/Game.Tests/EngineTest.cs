@@ -85,6 +85,8 @@ namespace Game.Tests {
 		protected static int Gold() { return ResourceManager.GetResourceValue(0); }
 		protected static void SetGold(int gold) { ResourceManager.SetResourceVal(new List<int> { gold, 0 }); }
 
+		protected static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
 		protected static UnitCreep[] Creeps() {
 			return ((UnitCreep[])UnityEngine.Object.FindObjectsOfType(typeof(UnitCreep))).Where(c => !c.dead).ToArray();
 		}

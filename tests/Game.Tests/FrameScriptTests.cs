@@ -91,7 +91,7 @@ namespace Game.Tests {
 			UnitTower water = Tower(_TowerType.Water, 1);
 			EngineHost.Run(0.5f);
 
-			ParticleSystem particles = ((BuffEffectTracker)UnityEngine.Object.FindObjectOfType(typeof(BuffEffectTracker))).particleList[0];
+			ParticleSystem particles = Find<BuffEffectTracker>().particleList[0];
 			Assert.True(water.blacksmithBuff > 0 && particles.enableEmission);
 			water.Sell();
 			EngineHost.Step(2);
@@ -123,7 +123,7 @@ namespace Game.Tests {
 			UnitTower ice = Tower(_TowerType.Ice);
 			Creep(-4, 0, 1e7f);
 			OneShot(ice);
-			ParticleSystem frost = ((EleIceSO)UnityEngine.Object.FindObjectOfType(typeof(EleIceSO))).GetComponent<ParticleSystem>();
+			ParticleSystem frost = Find<EleIceSO>().GetComponent<ParticleSystem>();
 			float size = frost.startSize;
 
 			EngineHost.Run(0.2f);
@@ -138,7 +138,7 @@ namespace Game.Tests {
 			PlayerPrefs.SetInt("EleTutorial", 1);
 			StartGame(_GameMode.Classic);
 			Do("wait 1", "press TutorialClose", "press EleButton1", "press EleButton1", "wait 2");
-			Transform arrow = ((TutorialArrow)UnityEngine.Object.FindObjectOfType(typeof(TutorialArrow))).transform;
+			Transform arrow = Find<TutorialArrow>().transform;
 			float time = Time.time;
 
 			List<float> heights = new List<float>();

@@ -91,10 +91,7 @@ namespace Game.Tests {
 		// An express game won at wave 30 with the score given.
 		static void WinExpress(_Difficulty difficulty, int score) {
 			StartGame(_GameMode.Express, difficulty);
-			SpawnManager.SetCurrentWaveID(28);
-			SpawnManager.StartCountDownToNextWave();
-			RunUntil(() => SpawnManager.GetCurrentWaveID() == 29);
-			EngineHost.Run(17);
+			WaveBuildTests.JumpToWave(29);
 			foreach (UnitCreep c in Creeps()) Kill(c);
 			EleScoreManager.SetScore(score);
 			EngineHost.Run(4);

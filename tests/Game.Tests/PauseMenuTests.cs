@@ -10,7 +10,7 @@ namespace Game.Tests {
 	// The pause menu: Escape both ways, the sound switches and volumes, and the confirmations of restart and main menu.
 	public class PauseMenuTests : GameTest {
 
-		static UIPauseMenu Menu() { return (UIPauseMenu)Object.FindObjectOfType(typeof(UIPauseMenu)); }
+		static UIPauseMenu Menu() { return Find<UIPauseMenu>(); }
 
 		[Fact]
 		public void TheSoundSwitchesAndVolumesHoldThroughARestartAndIntoTheNextRun() {

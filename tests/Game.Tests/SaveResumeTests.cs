@@ -21,7 +21,7 @@ namespace Game.Tests {
 			});
 		}
 
-		static void ResumeFromTheMenu() {
+		internal static void ResumeFromTheMenu() {
 			GameControl.LoadMainMenu();
 			Do("wait 0.5", "press LoadGame", "wait 0.5");
 		}

@@ -32,7 +32,7 @@ namespace Game.Tests {
 			Assert.Contains("Name: Vapor 2  |  Cost: " + TowerUtility.GetCost(2, vapor.Type) + "  |  Damage: " + vapor.LevelStats[1].Damage, screen);
 			Assert.Contains("BestAgainst: Darkness  |  WorstAgainst: Fire", screen);
 			Assert.Contains("Upgraded from", screen);
-			UITowerInfoDetailView detail = (UITowerInfoDetailView)Object.FindObjectOfType(typeof(UITowerInfoDetailView));
+			UITowerInfoDetailView detail = Find<UITowerInfoDetailView>();
 			Assert.Equal(0.1f, detail.ButtonTwoImage.color.a);
 			Assert.False(detail.ButtonThree.gameObject.activeInHierarchy);
 

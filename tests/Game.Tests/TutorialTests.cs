@@ -30,7 +30,7 @@ namespace Game.Tests {
 			Do("press TutorialNext", "press TutorialDone", "wait 0.5");
 			Assert.Equal(0, PlayerPrefs.GetInt("EleTutorial"));
 			StartGame(_GameMode.Express);
-			Assert.Null(Object.FindObjectOfType(typeof(UITutorialControl)));
+			Assert.Null(Find<UITutorialControl>());
 			NoErrors();
 		}
 
@@ -69,9 +69,8 @@ namespace Game.Tests {
 			SaveResumeTests.ClearNextWave();
 
 			PlayerPrefs.DeleteKey("EleTutorial");
-			GameControl.LoadMainMenu();
-			Do("wait 0.5", "press LoadGame", "wait 1");
-			Assert.NotNull(Object.FindObjectOfType(typeof(UITutorialControl)));
+			SaveResumeTests.ResumeFromTheMenu();
+			Assert.NotNull(Find<UITutorialControl>());
 			EleLogic.GainElement(1);
 			Do("wait 3");
 			Assert.Equal(1, Time.timeScale);

@@ -12,8 +12,6 @@ namespace Game.Tests {
 	// The game and menu screens, played with the program's typed commands.
 	public class UITests : GameTest {
 
-		static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
 		// A tower built from the build menu on a tile, finished.
 		static UnitTower BuildAt(int c, int r, string key) {
 			Do(Click(c, r), "wait 0.3", "key " + key, "wait 1.2");

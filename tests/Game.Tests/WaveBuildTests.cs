@@ -18,7 +18,7 @@ namespace Game.Tests {
 			EngineHost.Run(17f);
 		}
 
-		static void JumpToWave(int waveID) {
+		internal static void JumpToWave(int waveID) {
 			SpawnManager.SetCurrentWaveID(waveID - 1);
 			SpawnManager.StartCountDownToNextWave();
 			RunNextWave();

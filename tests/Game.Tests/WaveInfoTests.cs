@@ -10,8 +10,6 @@ namespace Game.Tests {
 	// The wave details, the wave grid with its legend, and the score of each cleared wave.
 	public class WaveInfoTests : GameTest {
 
-		static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
 		[Fact]
 		public void TheDetailsPageThroughTheWavesAndTheGridShowsEachWaveWithItsLegend() {
 			StartGame(_GameMode.Classic);
