@@ -15,6 +15,8 @@ namespace Example {
 	/// player's input typed one command a line:
 	///   key K         a key press (Escape, Space, A, C, L, D, W, F, N, E, P)
 	///   click X Y     a left click at the screen point (x from the left, y from the bottom, 1280 x 720)
+	///   shift-click X Y, right-click X Y  the same with Left Shift held, or with the right button
+	///   point NAME    the pointer onto the on-screen button of that name, until a click on the map
 	///   press NAME    a click on the on-screen button of that name
 	///   type NAME TEXT  the text typed into the on-screen input field of that name
 	///   slide NAME V  the on-screen slider of that name moved to V (0 to 1)
@@ -85,9 +87,12 @@ namespace Example {
 				EngineHost.KeyUp(key);
 				Frame();
 			}
-			else if (command == "click" && words.Length == 3 && Number(words[1], out x) && Number(words[2], out y)) {
-				Click(x, y);
+			else if ((command == "click" || command == "shift-click" || command == "right-click") && words.Length == 3 && Number(words[1], out x) && Number(words[2], out y)) {
+				if (command == "shift-click") EngineHost.KeyDown(KeyCode.LeftShift);
+				Click(x, y, command == "right-click" ? 1 : 0);
+				EngineHost.KeyUp(KeyCode.LeftShift);
 			}
+			else if (command == "point" && words.Length >= 2) Point(string.Join(" ", words, 1, words.Length - 1));
 			else if (command == "press" && words.Length >= 2) Press(string.Join(" ", words, 1, words.Length - 1));
 			else if (command == "type" && words.Length >= 2) {
 				int start = line.IndexOf(words[1], line.IndexOf(words[0]) + words[0].Length) + words[1].Length;
@@ -95,7 +100,7 @@ namespace Example {
 			}
 			else if (command == "wait" && words.Length == 2 && Number(words[1], out seconds) && seconds >= 0) Wait(seconds);
 			else if (command == "slide" && words.Length == 3 && Number(words[2], out x)) Slide(words[1], x);
-			else Out.WriteLine("(commands: key K, click X Y, press NAME, type NAME TEXT, slide NAME V, wait SECONDS, quit)");
+			else Out.WriteLine("(commands: key K, click X Y, shift-click X Y, right-click X Y, point NAME, press NAME, type NAME TEXT, slide NAME V, wait SECONDS, quit)");
 
 			Show();
 			return !EngineHost.QuitRequested;
@@ -159,12 +164,24 @@ namespace Example {
 			}
 		}
 
-		static void Click(float x, float y) {
+		// A click on the map: the pointer leaves the UI.
+		static void Click(float x, float y, int button = 0) {
+			EngineHost.PointerOver = null;
 			EngineHost.SetMousePosition(x, y);
-			EngineHost.MouseDown(0);
+			EngineHost.MouseDown(button);
 			Frame();
-			EngineHost.MouseUp(0);
+			EngineHost.MouseUp(button);
 			Frame();
+		}
+
+		// The engine finds the UI object under the pointer; here the host reports it.
+		static void Point(string name) {
+			Button found = Find<Button>(name);
+			if (found == null) Out.WriteLine("(no button " + name + " on the screen)");
+			else {
+				EngineHost.PointerOver = found.gameObject;
+				Frame();
+			}
 		}
 
 		static void Slide(string name, float value) {

@@ -348,6 +348,7 @@ namespace ELETD_UI
 				if (!EleTD.EleMode.allowElementTower && i >= 2) active = false;
 				if (!EleTD.EleMode.allowPeriodicTower && i == buttonList.Count - 1) active = false;
 				buttonList[i].SetActive(active);
+				buttonList[i].button.interactable = active;
 			}
 
 			UpdateBuildable();

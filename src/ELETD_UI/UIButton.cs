@@ -1,11 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 namespace ELETD_UI{
 
 	/// <summary>
 	/// A button set up from its root object, which carries the Button and the background Image. Init
-	/// also finds the children named "LabelAlt" (second label) and "Highlight".
+	/// also finds the children named "LabelAlt" (second label) and "Highlight", and has a press play
+	/// the button sound.
 	/// </summary>
 	[System.Serializable]
 	public class UIButton : UIObject{
@@ -19,6 +21,7 @@ namespace ELETD_UI{
 			base.Init();
 			
 			if(button==null) button=rootObj.GetComponent<Button>();
+			button.onClick.AddListener(TDTK.AudioManager.OnButton);
 			if(imgRoot==null) imgRoot=rootObj.GetComponent<Image>();
 			
 			foreach(Transform child in rootObj.transform){
@@ -48,50 +51,33 @@ namespace ELETD_UI{
 		}
 		
 		/// <summary>
-		/// The callbacks get the root object, and the press and release ones also the pointer id.
-		/// The press comes with the button's click; the pointer entering and leaving the button and
-		/// its release over it come through the UIButtonPointer on the root, which a clone brings along.
+		/// The callbacks get the root object, and the press one also the pointer id. The press comes
+		/// with the button's click; the pointer entering and leaving the button come through the
+		/// UIButtonPointer on the root, which a clone brings along. No button takes a release.
 		/// </summary>
 		public void SetCallback(Callback onEnter, Callback onExit, CallbackInputDependent onPress, CallbackInputDependent onRelease=null){
 			if(onPress!=null) button.onClick.AddListener(() => onPress(rootObj, -1));
-			if(onEnter==null && onExit==null && onRelease==null) return;
+			if(onEnter==null && onExit==null) return;
 			
 			UIButtonPointer pointer=rootObj.GetComponent<UIButtonPointer>();
 			if(pointer==null) pointer=rootObj.AddComponent<UIButtonPointer>();
 			pointer.onEnter=onEnter;
 			pointer.onExit=onExit;
-			pointer.onRelease=onRelease;
 		}
 		
 	}
 	
 	
 	/// <summary>
-	/// Follows the mouse over the button's rect, which centres on its position and spans its size in
-	/// canvas units, and calls back as it enters, leaves and releases over it.
+	/// Calls back as the event system tells that the pointer entered or left the button.
 	/// </summary>
-	public class UIButtonPointer : MonoBehaviour {
+	public class UIButtonPointer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler {
 		
 		[System.NonSerialized] public Callback onEnter;
 		[System.NonSerialized] public Callback onExit;
-		[System.NonSerialized] public CallbackInputDependent onRelease;
 		
-		private bool isOver=false;
-		
-		void Update(){
-			RectTransform rectT=GetComponent<RectTransform>();
-			Vector2 size=rectT.sizeDelta*UIMainControl.GetScaleFactor();
-			Vector3 dist=Input.mousePosition-rectT.position;
-			bool over=Mathf.Abs(dist.x)<size.x/2 && Mathf.Abs(dist.y)<size.y/2;
-			
-			if(over && Input.GetMouseButtonUp(0) && onRelease!=null) onRelease(gameObject, -1);
-			
-			if(over==isOver) return;
-			isOver=over;
-			
-			if(isOver){ if(onEnter!=null) onEnter(gameObject); }
-			else if(onExit!=null) onExit(gameObject);
-		}
+		public void OnPointerEnter(PointerEventData eventData){ if(onEnter!=null) onEnter(gameObject); }
+		public void OnPointerExit(PointerEventData eventData){ if(onExit!=null) onExit(gameObject); }
 		
 	}
 

@@ -89,6 +89,9 @@ public class UIInput : MonoBehaviour{
         if(Input.GetMouseButtonDown(1)){
             IndicatorManager.ClearAllIndicator();
             IndicatorManager.ClearRangeIndicator();
+            // The selected tiles and towers go too, as with a tap on nothing.
+            SelectionControl.ClearBuildPoint();
+            SelectionControl.ClearSelectedTower();
             
             UIMainControl.ClearSelectedTower(true);
             UIBuildButton.Hide();

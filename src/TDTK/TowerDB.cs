@@ -37,7 +37,12 @@ namespace TDTK {
 					SpriteRenderer spRenderer=spriteObj.AddComponent<SpriteRenderer>();
 					
 					UnitTower tower=obj.AddComponent<UnitTower>();
-					obj.AddComponent<ELETD_TowerSprite>();
+					ELETD_TowerSprite facing=obj.AddComponent<ELETD_TowerSprite>();
+					// Blank placeholders for the art: the level's sprite facing each way.
+					facing.NW=Blank(obj.name+" NW");
+					facing.NE=Blank(obj.name+" NE");
+					facing.SE=Blank(obj.name+" SE");
+					facing.SW=Blank(obj.name+" SW");
 					
 					tower.type=towers[i].Type;
 					tower.level=towers[i].LevelStats[n].Level;
@@ -58,6 +63,12 @@ namespace TDTK {
 			}
 			
 			return list;
+		}
+		
+		static Sprite Blank(string name){
+			Sprite sprite=new Sprite();
+			sprite.name=name;
+			return sprite;
 		}
 	}
 }

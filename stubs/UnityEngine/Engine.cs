@@ -40,6 +40,7 @@ namespace UnityEngine {
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<GameObject> deferred = new List<GameObject>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static GameObject pointerOver;
 		static int deferDepth, assetDepth;
 		static double fixedAccumulator;
 
@@ -198,6 +199,7 @@ namespace UnityEngine {
 			}
 			Time.deltaNow = frameDelta;
 
+			MovePointer();
 			CallAll("Update");
 			foreach (NavMeshAgent agent in agents.ToArray())
 				if (!agent.destroyed && agent.isEnabled && agent.gameObject.activeInHierarchy) agent.Move();
@@ -214,15 +216,30 @@ namespace UnityEngine {
 		}
 
 		internal static void EndOfFrame() {
-			while (destroyQueue.Count > 0) {
-				Object[] list = destroyQueue.ToArray();
-				destroyQueue.Clear();
-				foreach (Object o in list) DestroyNow(o);
-			}
+			DestroyQueued();
 			if (pendingLevel != null) {
 				string level = pendingLevel;
 				pendingLevel = null;
 				LoadLevelNow(level);
+			}
+		}
+
+		// The event system: once the pointer is over another object, the scripts that are on of the one it left get
+		// OnPointerExit, then those of the one it entered OnPointerEnter.
+		static void MovePointer() {
+			if (EngineHost.PointerOver == pointerOver) return;
+			GameObject left = pointerOver;
+			pointerOver = EngineHost.PointerOver;
+			SendPointer<EventSystems.IPointerExitHandler>(left, h => h.OnPointerExit(new EventSystems.PointerEventData()));
+			SendPointer<EventSystems.IPointerEnterHandler>(pointerOver, h => h.OnPointerEnter(new EventSystems.PointerEventData()));
+		}
+
+		static void SendPointer<T>(GameObject go, Action<T> send) {
+			if (go == null) return;
+			foreach (Component c in go.components.ToArray()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (!(c is T) || !mb.onEnableCalled || mb.destroyed) continue;
+				try { send((T)(object)c); } catch (Exception e) { LogException(e); }
 			}
 		}
 
@@ -347,6 +364,14 @@ namespace UnityEngine {
 
 		// ---- Destroy
 
+		static void DestroyQueued() {
+			while (destroyQueue.Count > 0) {
+				Object[] list = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (Object o in list) DestroyNow(o);
+			}
+		}
+
 		internal static void Destroy(Object obj) {
 			if ((object)obj == null || obj.destroyed || destroyQueue.Contains(obj)) return;
 			destroyQueue.Add(obj);
@@ -385,7 +410,8 @@ namespace UnityEngine {
 
 		// ---- scenes
 
-		// Destroys every object whose root was not kept with DontDestroyOnLoad, then builds the registered scene.
+		// Destroys every object whose root was not kept with DontDestroyOnLoad, then builds the registered scene; what its
+		// Awake calls destroyed is gone before its first frame.
 		internal static void LoadLevelNow(string name) {
 			Action build;
 			if (!scenes.TryGetValue(name ?? "", out build)) {
@@ -397,13 +423,14 @@ namespace UnityEngine {
 			Application.levelName = name;
 			BeginDefer();
 			try { build(); } finally { EndDefer(); }
+			DestroyQueued();
 		}
 
 		internal static void Clear() {
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.trans.parentT == null) DestroyNow(go);
 			objects.Clear(); keepOnLoad.Clear(); scenes.Clear(); behaviours.Clear(); agents.Clear(); startQueue.Clear();
 			coroutines.Clear(); destroyQueue.Clear(); deferred.Clear();
-			pendingLevel = null; deferDepth = 0; assetDepth = 0; fixedAccumulator = 0;
+			pendingLevel = null; pointerOver = null; deferDepth = 0; assetDepth = 0; fixedAccumulator = 0;
 		}
 	}
 }

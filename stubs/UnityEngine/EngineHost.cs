@@ -53,10 +53,10 @@ namespace UnityEngine {
 		public static void MouseUp(int button) { if (Input.mouseHeld.Remove(button)) Input.mousePendingUp.Add(button); }
 		public static void SetMousePosition(float x, float y) { Input.mousePos = new Vector3(x, y, 0); }
 
-		// Destroys every object (those kept across scene loads too) and clears time, input, registries and pending work.
-		// Set by the host while the pointer is over a UI element.
-		public static bool PointerOverUI;
+		// The UI object the pointer is over, as the host reports it; null while it is over the game's world.
+		public static GameObject PointerOver;
 
+		// Destroys every object (those kept across scene loads too) and clears time, input, registries and pending work.
 		public static void Reset() {
 			Engine.Clear();
 			Resources.builders.Clear();
@@ -68,7 +68,7 @@ namespace UnityEngine {
 			AudioListener.volume = 1f;
 			FrameLength = 1f / 60f;
 			QuitRequested = false;
-			PointerOverUI = false;
+			PointerOver = null;
 			DevelopmentBuild = false;
 			GUI.drawn.Clear(); GUI.drawnFrame = -1;
 			PlayedSounds.Clear();

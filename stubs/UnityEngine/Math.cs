@@ -200,7 +200,8 @@ namespace UnityEngine {
 
 
 	public static class Random {
-		internal static System.Random rng = new System.Random(0);
+		// Seeded from the clock at start, as the engine does (EngineHost.Reset seeds it with 0).
+		internal static System.Random rng = new System.Random();
 
 		// In [0, 1], both ends included.
 		public static float value { get { return rng.Next(0, 16777217) / 16777216f; } }

@@ -1,4 +1,4 @@
-// Stands in for the engine: the UI widgets, their events, the canvas group and the event system's pointer query.
+// Stands in for the engine: the UI widgets, their events, the canvas group and the event system's pointer query and events.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -36,12 +36,19 @@ namespace UnityEngine.Events {
 
 namespace UnityEngine.EventSystems {
 
-	// Whether the pointer is over a UI element is what the host reports (EngineHost.PointerOverUI).
+	// Which UI object the pointer is over is what the host reports (EngineHost.PointerOver); as it changes, the engine
+	// tells the object the pointer left and the one it entered (Engine.MovePointer).
 	public class EventSystem {
 		static readonly EventSystem instance = new EventSystem();
 		public static EventSystem current { get { return instance; } }
-		public bool IsPointerOverGameObject(int pointerId) { return EngineHost.PointerOverUI; }
+		public bool IsPointerOverGameObject(int pointerId) { return EngineHost.PointerOver != null; }
 	}
+
+	public class PointerEventData { }
+
+	public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+
+	public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 }
 
 

@@ -38,6 +38,7 @@ namespace Game.Tests {
 			foreach (string name in Played()) if (next < events.Length && name == events[next]) next++;
 			Assert.True(next == events.Length, string.Join(", ", Played().Where(name => !name.EndsWith("Hit"))));
 			Assert.Contains("gainInterestSound", Played());
+			Assert.Contains("onButtonSound", Played());
 			NoErrors();
 		}
 	}

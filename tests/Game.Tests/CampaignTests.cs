@@ -50,6 +50,11 @@ namespace Game.Tests {
 			Assert.Contains("Gold: 150", shown);
 			Assert.Contains("[BuildButton2] C", shown);
 			Assert.DoesNotContain("[BuildButton3]", shown);
+			// The hotkeys of the towers the menu doesn't show build nothing.
+			SetGold(1000);
+			Do("click 576 360", "wait 1", "key L", "key P", "wait 1");
+			Assert.Equal(1000, Gold());
+			Assert.Equal(2, BuildManager.GetAllTowerList().Count);
 
 			PlayUntil(() => SpawnManager.GetCurrentWaveID() == 4 && SpawnManager.InBetweenWave());
 			Do("wait 60");

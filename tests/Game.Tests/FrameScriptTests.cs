@@ -53,7 +53,7 @@ namespace Game.Tests {
 			StartGame(_GameMode.Classic);
 			UnitTower tower = Tower(_TowerType.Arrow);
 			ELETD_TowerSprite facing = tower.GetComponent<ELETD_TowerSprite>();
-			facing.NE = new Sprite(); facing.SE = new Sprite(); facing.SW = new Sprite(); facing.NW = new Sprite();
+			Assert.Equal(4, new[] { facing.NE, facing.SE, facing.SW, facing.NW }.Where(s => s != null).Distinct().Count());
 			UnitCreep creep = Creep(-4, 0, 1e7f);
 
 			foreach (var (x, z, sprite) in new[] { (-4, 0, facing.NE), (-10, -6, facing.SE), (-16, 0, facing.SW), (-10, 6, facing.NW) }) {

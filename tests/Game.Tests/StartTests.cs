@@ -22,5 +22,15 @@ namespace Game.Tests {
 			Assert.Contains("Wave 1", Screen.ToString());
 			NoErrors();
 		}
+
+		[Fact]
+		public void AnExpressGameWithRushSpawnsItsFirstWaveAtOnce() {
+			Program.Start();
+			Do("press NewGame", "wait 0.5", "press Express", "press Normal", "press Rush", "press Start", "wait 1");
+
+			Assert.Equal(0, SpawnManager.GetCurrentWaveID());
+			Assert.NotEmpty(Creeps());
+			NoErrors();
+		}
 	}
 }

@@ -159,17 +159,39 @@ namespace Game.Tests {
 			Do(Click(5, 2));
 			UITowerInfo info = Find<UITowerInfo>();
 			string shown = info.lbName.text;
-			// Where the screen's layout puts the button.
-			RectTransform button = Find<UIMainControl>().buttonUpgrade.rectT;
-			button.position = new Vector3(100, 100, 0);
-			button.sizeDelta = new Vector2(60, 30);
 
-			EngineHost.SetMousePosition(110, 95);
-			EngineHost.Step();
+			Do("wait 0.3", "point Upgrade");
 			Assert.Contains(water.nextLevelTower.unitName, info.lbName.text);
-			EngineHost.SetMousePosition(500, 500);
-			EngineHost.Step();
+			Do("point Sell");
 			Assert.Equal(shown, info.lbName.text);
+		}
+
+		[Fact]
+		public void PointingAtABuildButtonShowsItsTowerAndTheCostForEveryShiftClickedTile() {
+			StartGame(_GameMode.Classic);
+			Do("shift-click 320 232", "shift-click 384 232", "wait 0.3", "point BuildButton1");
+			Assert.Contains("Cost: 150", Screen.ToString());
+			Assert.Contains("Name: Arrow", Screen.ToString());
+
+			Do("key A", "wait 1.2");
+			Assert.Equal(250 - 150, Gold());
+			Assert.Equal(new[] { Tile(0, 0), Tile(1, 0) }, BuildManager.GetAllTowerList().Select(t => t.thisT.position));
+			NoErrors();
+		}
+
+		[Fact]
+		public void ARightClickClearsTheSelectedTowersAndTiles() {
+			StartGame(_GameMode.Classic);
+			BuildAt(0, 0, "A");
+			Do(Click(0, 0), "right-click 640 360");
+			Assert.Null(UIMainControl.GetSelectedTower());
+			Assert.Equal(0, SelectionControl.GetSelectedTowerCount());
+
+			// A tile shift-clicked after the right click is the only one built on.
+			Do("shift-click 320 360", "right-click 640 360", "shift-click 384 360", "wait 0.3", "key A", "wait 1.2");
+			Assert.Equal(Tile(1, 2), BuildManager.GetAllTowerList().Last().thisT.position);
+			Assert.Equal(250 - 75 - 75, Gold());
+			NoErrors();
 		}
 
 		[Fact]
