@@ -238,7 +238,7 @@ namespace UnityEngine {
 			if (go == null) return;
 			foreach (Component c in go.components.ToArray()) {
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (!(c is T) || !mb.onEnableCalled || mb.destroyed) continue;
+				if (!(c is T) || !mb.onEnableCalled) continue;
 				try { send((T)(object)c); } catch (Exception e) { LogException(e); }
 			}
 		}
