@@ -7,7 +7,7 @@ namespace ELETD_UI{
 	/// <summary>
 	/// A button set up from its root object, which carries the Button and the background Image. Init
 	/// also finds the children named "LabelAlt" (second label) and "Highlight", and has a press play
-	/// the button sound.
+	/// the button sound, once however often Init runs.
 	/// </summary>
 	[System.Serializable]
 	public class UIButton : UIObject{
@@ -20,8 +20,8 @@ namespace ELETD_UI{
 		public override void Init(){
 			base.Init();
 			
+			if(button==null) rootObj.GetComponent<Button>().onClick.AddListener(TDTK.AudioManager.OnButton);
 			if(button==null) button=rootObj.GetComponent<Button>();
-			button.onClick.AddListener(TDTK.AudioManager.OnButton);
 			if(imgRoot==null) imgRoot=rootObj.GetComponent<Image>();
 			
 			foreach(Transform child in rootObj.transform){

@@ -22,7 +22,12 @@ namespace Game.Tests {
 		public void TheGameEventsPlayTheirSounds() {
 			StartGame(_GameMode.Classic);
 			SetGold(1000);
-			Do("press Mana", "press EleButton1", "press EleButton1", Click(5, 2), "wait 0.5", "key W", "wait 2");
+			// One button sound a press, on the summon panel's cloned buttons too.
+			Do("press Mana");
+			EngineHost.PlayedSounds.Clear();
+			Do("press EleButton2");
+			Assert.Equal(new[] { "onButtonSound" }, Played());
+			Do("press EleButton1", "press EleButton1", Click(5, 2), "wait 0.5", "key W", "wait 2");
 			// The second level of Water, as the Water boss gives it.
 			EleLogic.GainElement(0);
 			Do(Click(5, 2), "wait 0.5", "press Upgrade", "wait 2");
