@@ -186,6 +186,7 @@ namespace ELETD_UI
 				canvasButton.blocksRaycasts = true;
 
 				selectHightlight.localPosition = new Vector3(0, -9999999, 0);
+				currentButtonID = -1;
 				for (int i = 0; i < buttonList.Count; i++) buttonList[i].SetActive(true);
 
 				UpdateSummonButton();

@@ -60,7 +60,7 @@ namespace ELETD_UI
 		{
             //click escape to quit
             if (Application.platform == RuntimePlatform.WebGLPlayer) {
-                // WebGL quits while Escape is held; other platforms only log the key press.
+                // WebGL quits while Escape is held; other platforms quit on the key press.
                 if (Input.GetKey(KeyCode.Escape)) {
                     Application.Quit();
                 }
@@ -68,6 +68,7 @@ namespace ELETD_UI
             else {
                 if (Input.GetKeyDown(KeyCode.Escape)) {
                     Debug.Log("Quit");
+                    Application.Quit();
                 }
             }
 		}

@@ -73,7 +73,8 @@ public class UIWaveInfo : MonoBehaviour {
 
     void Update(){
         // The Android back key arrives as Escape. There it closes while held; elsewhere it closes
-        // on the press.
+        // on the press. Once closed, the page ignores the key while it fades out.
+        if (!isActive) return;
         if (Application.platform == RuntimePlatform.Android){
             if (Input.GetKey(KeyCode.Escape)) OnCloseButton(null);
         }

@@ -115,7 +115,7 @@ public class EleCampaign : MonoBehaviour
             subWave.SetValue(waveID * 2);
         }
 
-        _CreepSpriteManager.SetupSprite(0, subWave);
+        _CreepSpriteManager.SetupSprite(prefabIdx, subWave);
         return subWave;
     }
     /// <summary>

@@ -43,9 +43,9 @@ namespace EleTD{
 			PlayerPrefs.SetInt("waveIdx", SpawnManager.GetCurrentWaveID());
 			
 			string tower="EleTower_";
-			List<UnitTower> towerList=BuildManager.GetAllTowerList();
+			List<UnitTower> towerList=BuildManager.GetAllTowerList().FindAll(t => t!=null);
 			PlayerPrefs.SetInt(tower+"Count", towerList.Count);
-			// Per-tower keys use the list position. InstanceID and CloneParentID let Load relink
+			// Per-tower keys use the position among the standing towers. InstanceID and CloneParentID let Load relink
 			// each clone to its parent.
 			for(int i=0; i<towerList.Count; i++){
 				if(towerList[i]==null) continue;

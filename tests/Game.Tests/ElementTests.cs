@@ -16,6 +16,8 @@ namespace Game.Tests {
 		public void StartManaUnlocksTheElementPressedTwiceAndLaterManaSummonsItsBoss() {
 			StartGame(_GameMode.Classic);
 			Do("press Mana", "press EleButton1");
+			// Closing and reopening the panel drops the selection: the next press selects again.
+			Do("press Mana", "wait 0.3", "press Mana", "press EleButton1");
 			Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Elements());
 			Do("press EleButton1");
 			Assert.Equal(new[] { 1, 0, 0, 0, 0, 0 }, Elements());

@@ -79,6 +79,9 @@ namespace Game.Tests {
 			ClearNextWave();
 			Assert.Equal(4, Towers().Length);
 			int parentID = parent.instanceID, soldID = sold.instanceID;
+			// A destroyed tower's slot in the list is left out of the save.
+			BuildManager.GetAllTowerList().Insert(0, null);
+			EleSave.Save();
 
 			ResumeFromTheMenu();
 			NoErrors();

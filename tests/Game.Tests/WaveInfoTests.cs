@@ -50,6 +50,11 @@ namespace Game.Tests {
 			Assert.Equal(EleSpawnInfo.GetCreepHP(56).ToString("f0"), info.lbHP.text);
 			Assert.False(info.buttonNext.rootObj.activeInHierarchy);
 			Assert.False(info.buttonPrev.rootObj.activeInHierarchy);
+
+			// A second Escape while the page fades out opens the pause menu, and the game stays paused.
+			Do("key Escape", "key Escape");
+			Assert.True(UIPauseMenu.IsActive());
+			Assert.Equal(0, Time.timeScale);
 		}
 
 		[Fact]

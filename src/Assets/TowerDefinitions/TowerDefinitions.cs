@@ -379,11 +379,12 @@ namespace Assets.TowerDefinitions
                         // A null or empty result leaves the damage unchanged, not reduced.
                         if ((creeps != null) && (creeps.Count > 0))
                         {
-                            // With three creeps returned and the 0.12 multiplier, the factor is 1
-                            // + 3 * 0.12 = 1.36, so 75 becomes 102. The range and multiplier are
+                            // The target itself is among the creeps returned, so it is not
+                            // counted: with three returned and the 0.12 multiplier, the factor is
+                            // 1 + 2 * 0.12 = 1.24, so 75 becomes 93. The range and multiplier are
                             // read from the source tower at hit time, so they come from what
                             // SetTowerProperties copied there.
-                            damage *= (1 + creeps.Count * attack.SourceTower.abilityEffectMultiplier);
+                            damage *= (1 + (creeps.Count - 1) * attack.SourceTower.abilityEffectMultiplier);
                         }
                     }
 
