@@ -51,11 +51,12 @@ public class EleBossManager {
 	}
 	
 	/// <summary>
-	/// Called as a boss dies: the player gains its element.
+	/// Called as a boss dies: the player gains its element. A boss gone off an open path gives
+	/// nothing.
 	/// </summary>
 	public static void UnitDestroyed(){
 		for(int i=bossList.Count-1; i>=0; i--){
-			if(bossList[i]==null) bossList.RemoveAt(i);
+			if(bossList[i]==null || !bossList[i].thisObj.activeInHierarchy) bossList.RemoveAt(i);
 			else if(bossList[i].dead){
 				EleLogic.GainElement(bossList[i].isEleBoss);
 				bossList.RemoveAt(i);

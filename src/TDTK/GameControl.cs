@@ -217,7 +217,7 @@ namespace TDTK {
         public static void SetMana(int val){
             // Dev mode always forces mana to 99.
             if (instance != null) instance.mana = EleMode.InDevMode() ? 99 : val;
-            onManaE(0);
+            if(onManaE!=null) onManaE(0);
 		}
         public static void GainMana(int val)
         {
@@ -256,7 +256,7 @@ namespace TDTK {
             instance.mana += val;
 
             // Only gains raise the event; spending raises none.
-            if(val > 0) onManaE(val);
+            if(val > 0 && onManaE!=null) onManaE(val);
         }
         
         public static int GetStartMana(){
@@ -264,7 +264,7 @@ namespace TDTK {
 		}
 		public static void SetStartMana(int value){
 			instance.startMana=value;
-            onManaE(0);
+            if(onManaE!=null) onManaE(0);
 		}
 
         public static int GetTotalMana()
@@ -444,7 +444,7 @@ namespace TDTK {
 	    public static void SetTypes(EleTD._TowerType type)
 	    {
             List<UnitTower> list = BuildManager.GetAllTowerList();
-            onTowerTypeAddedE(list.Select(x => x.damageType).Distinct().ToList());
+            if(onTowerTypeAddedE!=null) onTowerTypeAddedE(list.Select(x => x.damageType).Distinct().ToList());
 	    }
 
         public static void CheckAchievements()
@@ -475,7 +475,7 @@ namespace TDTK {
 
                 result.HasLeveledUp = EleLogic.HasLeveledUp;
 
-                onGameWonE(result);
+                if(onGameWonE!=null) onGameWonE(result);
             }
         }
         

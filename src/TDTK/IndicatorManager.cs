@@ -155,6 +155,8 @@ namespace TDTK {
 		
 		private void ShowRangeIndicator(List<UnitTower> towerList, float range){
 			for(int i=0; i<towerList.Count; i++){
+				// The rings grow with the selection, so a 21st tower gets a 21st ring.
+				if(i>=rangeIndicatorList.Count){ Transform obj=(Transform)Instantiate(rangeIndicator); obj.parent=transform; obj.name="RangeIndicator"; rangeIndicatorList.Add(obj); }
 				// A null entry keeps its ring hidden, since rings were cleared first.
 				if(towerList[i]==null) continue;
 				rangeIndicatorList[i].position = towerList[i].thisT.position+rangeIndOffset;

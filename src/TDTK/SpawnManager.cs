@@ -175,13 +175,14 @@ namespace TDTK {
 		
 		
 		/// <summary>
-		/// A wave creep killed: it scores by its wave number, and the last one clears the wave.
+		/// A wave creep killed: it scores by its wave number, and the last one clears the wave. One
+		/// that leaked off an open path, not killed, scores nothing.
 		/// </summary>
-		public static void OnUnitDestroyed(UnitCreep unit){ instance._OnUnitDestroyed(unit); }
-		public void _OnUnitDestroyed(UnitCreep unit){
+		public static void OnUnitDestroyed(UnitCreep unit, bool killed=true){ instance._OnUnitDestroyed(unit, killed); }
+		public void _OnUnitDestroyed(UnitCreep unit, bool killed=true){
 			activeUnitList.Remove(unit);
 			
-			EleScoreManager.CreepKillGainScore(unit.waveID+1);
+			if(killed) EleScoreManager.CreepKillGainScore(unit.waveID+1);
 			
 			unitRemaining-=1;
 			if(unitRemaining<=0 && !inBetweenWave) WaveCleared();

@@ -184,6 +184,7 @@ namespace TDTK
             }
 
             resurrected = false;
+            healedAmount = 0;
 
             eleFastCreepSpeedMultiplier = 1f;
 
@@ -252,7 +253,8 @@ namespace TDTK
 
         /// <summary>
         /// On a looping path, the creep is counted as arriving, then teleported to the loop point
-        /// and sent to the waypoint after it.
+        /// and sent to the waypoint after it. On an open path it is counted as arriving and leaves
+        /// play at the last waypoint, off its wave as a kill is but paying nothing.
         /// </summary>
         void ReachDestination()
         {
@@ -265,6 +267,15 @@ namespace TDTK
                 waypointID++;
                 return;
             }
+            GameControl.OnUnitReachDestination(this);
+            waypointID--;
+            dead = true;
+            ClearCreepAbilityIndicator();
+            ClearCreepBuff();
+            ObjectPoolManager.Unspawn(thisObj);
+            if (isEleBoss >= 0) { SpawnManager.RemoveUnit(this); EleBossManager.UnitDestroyed(); }
+            else if (swarmChild && !swarmPartnerKilled) { swarmPartner.swarmPartnerKilled = true; SpawnManager.SwarmChildKilled(); }
+            else SpawnManager.OnUnitDestroyed(this, false);
         }
 
 
@@ -505,7 +516,7 @@ namespace TDTK
             ClearCreepAbilityIndicator();
 
             Vector3 dir = (path.GetWPPos(waypointID) - thisT.position).normalized;
-            dir = new Vector3(dir.z, 0, dir.x);
+            dir = new Vector3(dir.z, 0, -dir.x);
 
             // rand decides which of the two offset positions the first child takes.
             int rand = Random.Range(0f, 1f) > 0.5f ? 1 : -1;
@@ -673,6 +684,7 @@ namespace TDTK
             this.spAnim.SetTint(Color.white);
 
             flameThrowerBuffList = new List<int>();
+            FlameThrowerTowers = new List<UnitTower>();
             flameThrowerEff = ClearEffect(flameThrowerEff);
 
             jinxed = false;

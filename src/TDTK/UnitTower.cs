@@ -357,11 +357,13 @@ namespace TDTK
                 BuildManager.RemoveTower(this);
 
 
-                // Clones never refund, so selling a clone cannot generate resources.
+                // Clones never refund, so selling a clone cannot generate resources; a sold clone
+                // leaves its parent and the clone count as an expired one does.
                 if(!isClone)
                 {
                     ResourceManager.GainResource(GetSellValue());
                 }
+                else { if(cloneParent!=null) cloneParent.CloneExpired(this); DestroyClone(); }
                 
                 // Only one clone is destroyed, picked at random; any other clones keep running
                 // until their own timers expire.
@@ -995,9 +997,8 @@ namespace TDTK
 
             if(GameControl.TrickeryClones >=10)
             {
-                // Fires once the active clone count reaches 10. Invoking it with no subscribers
-                // throws.
-                onTrickedOutE();
+                // Fires once the active clone count reaches 10.
+                if(onTrickedOutE!=null) onTrickedOutE();
             }
             
 

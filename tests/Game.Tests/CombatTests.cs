@@ -116,6 +116,20 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void APooledRegenCreepHealsAfreshInItsNextLife() {
+			UnitCreep creep = Creep(3, 1000, ability: _EleCreepSpecial.Regen);
+			creep.ApplyDamage(500, 0, "", null);
+			EngineHost.Run(5f);
+			Kill(creep);
+			RunUntil(() => !creep.thisObj.activeInHierarchy);
+
+			Assert.Same(creep, Creep(3, 100, ability: _EleCreepSpecial.Regen));
+			creep.ApplyDamage(50, 0, "", null);
+			EngineHost.Run(0.5f);
+			Assert.Equal(52.5f, creep.HP);
+		}
+
+		[Fact]
 		public void ATimeLapseCreepRewindsOnceOnDroppingBelowAThirdOfItsHP() {
 			UnitCreep creep = Creep(3, 300, ability: _EleCreepSpecial.TimeLapse);
 			EngineHost.Run(1f);

@@ -151,6 +151,18 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void ADoubleClickShowsARangeRingOnEachOfMoreThanTwentySimilarTowers() {
+			StartGame(_GameMode.Classic);
+			SetGold(10000);
+			Build(0, Enumerable.Range(0, 22).Select(i => Tile(i % 11, i / 11)).ToArray());
+			Do("wait 1.2", Click(0, 0), Click(0, 0), "wait 0.3");
+
+			Assert.Equal(22, SelectionControl.GetSelectedTowerCount());
+			Assert.Equal(22, Find<IndicatorManager>().rangeIndicatorList.Count(x => x.gameObject.activeInHierarchy));
+			NoErrors();
+		}
+
+		[Fact]
 		public void PointingAtUpgradeShowsTheNextLevelUntilThePointerLeaves() {
 			StartGame(_GameMode.Classic);
 			EleLogic.GainElement(0);

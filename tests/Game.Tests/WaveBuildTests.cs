@@ -68,6 +68,19 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void OnAnOpenPathALeakCostsALifeAndTakesTheCreepOutOfItsWave() {
+			StartGame(_GameMode.Classic);
+			Find<SpawnManager>().defaultPath.loop = false;
+			RunUntil(() => GameControl.GetPlayerLife() < 10);
+
+			Assert.Equal(9, GameControl.GetPlayerLife());
+			Assert.Equal(29, Creeps().Length);
+			foreach (UnitCreep c in Creeps()) Kill(c);
+			Assert.True(SpawnManager.InBetweenWave());
+			NoErrors();
+		}
+
+		[Fact]
 		public void InterestPaysTwoPercentOfGoldAfterFifteenSecondsOfCleanWaveTime() {
 			StartGame(_GameMode.Classic);
 			SetGold(1000);
