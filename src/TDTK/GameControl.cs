@@ -642,6 +642,7 @@ namespace TDTK {
             List<UnitTower> list = BuildManager.GetAllTowerList();
             for (int i = 0; i < list.Count; i++)
             {
+                if (list[i] == null) continue;
                 // Unlike GetPlayerNetWorth, this sum includes clones.
                 worth += list[i].GetSellValue()[0];
             }
