@@ -263,7 +263,7 @@ public class EleSpawnInfo : MonoBehaviour
             _CreepSpriteManager.SetupInfiniteBossSprite(sw1);
             sw1.HP = sw1.HP * (float)System.Math.Pow(1.2, wave.waveID - 55);
             sw1.life = 3;
-            sw1.eleType = 0;
+            sw1.eleType = TDTK.CreepType.Composite;
             sw1.value = new List<int> { 0, 0 };
             sw1.specialAB = GetBossWaveAbility(wave.waveID);
             // Kept static so GetWaveAbility can report the boss ability for indices outside
@@ -340,7 +340,7 @@ public class EleSpawnInfo : MonoBehaviour
             return "Composite";
         }
         int typeInd = GetWaveTypeIndex(index);
-        if (typeInd == 0)
+        if (typeInd == TDTK.CreepType.Composite)
         {
             return "Composite";
         }
@@ -373,7 +373,7 @@ public class EleSpawnInfo : MonoBehaviour
             // In rush mode there is no pause between waves, except on classic waves below 60 that
             // are multiples of 5, which wait 30.
             if (EleTD.EleMode.InClassicMode() && waveId < 60 && waveId % 5 == 0)
-                return (int)30;
+                return 30;
             return 0;
         }
 
