@@ -284,32 +284,32 @@ public class EleSpawnInfo : MonoBehaviour
     {
         // The abilities cycle every 7 waves. Wave 56 is TimeLapse, wave 62 is Regen, and wave 63
         // is TimeLapse again. Below 56 the remainder is negative, so the result is None.
-        int waveMinus55 = (waveID - 56) % 7;
-        if (waveMinus55 == 0)
+        int cycleIndex = (waveID - 56) % 7;
+        if (cycleIndex == 0)
         {
             return _EleCreepSpecial.TimeLapse;
         }
-        else if (waveMinus55 == 1)
+        else if (cycleIndex == 1)
         {
             return _EleCreepSpecial.Avenger;
         }
-        else if (waveMinus55 == 2)
+        else if (cycleIndex == 2)
         {
             return _EleCreepSpecial.Mechanical;
         }
-        else if (waveMinus55 == 3)
+        else if (cycleIndex == 3)
         {
             return _EleCreepSpecial.Undead;
         }
-        else if (waveMinus55 == 4)
+        else if (cycleIndex == 4)
         {
             return _EleCreepSpecial.Fast;
         }
-        else if (waveMinus55 == 5)
+        else if (cycleIndex == 5)
         {
             return _EleCreepSpecial.Healing;
         }
-        else if (waveMinus55 == 6)
+        else if (cycleIndex == 6)
         {
             return _EleCreepSpecial.Regen;
         }
