@@ -73,24 +73,24 @@ public class _CreepSpriteManager : MonoBehaviour
 	/// </summary>
 	public CreepSpritePair _GetBossSprite(int type, int level){ 
 		int index=0;
-		int pulse=level*12;
+		int offset=level*12;
 		if(type==CreepType.Composite){
-			index=10+pulse;
+			index=10+offset;
 		}
 		else if(type==CreepType.Water){
-			index=4+pulse;
+			index=4+offset;
 		}
 		else if(type==CreepType.Fire){
-			index=8+pulse;
+			index=8+offset;
 		}
 		else if(type==CreepType.Nature){
-			index=2+pulse;
+			index=2+offset;
 		}
 		else if(type==CreepType.Earth){
-			index=6+pulse;
+			index=6+offset;
 		}
 		else if(type==CreepType.Light){
-			index=0+pulse;
+			index=0+offset;
 		}
 		
 		return new CreepSpritePair(listB[index], listB[index+1], 0.6f-level*0.05f + 1.4f ); 
@@ -109,44 +109,44 @@ public class _CreepSpriteManager : MonoBehaviour
 
 		float ds=0.7f;
 		float scaleStep= 0.067f;
-		int pulse=1+6;
+		int offset=1+6;
 
 		if(type==CreepType.Composite){
 			float s=ds-counterComposite*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listC[counterComposite], listC[counterComposite+pulse], s);
+			pair= new CreepSpritePair(listC[counterComposite], listC[counterComposite+offset], s);
 			// Each list has to hold at least counter+7 entries, or the back-sprite lookup runs
 			// past its end.
 			counterComposite=Mathf.Min( listC.Count/2-1, counterComposite+1);
 		}
 		else if(type==CreepType.Water){
 			float s=ds-counterWater*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listW[counterWater], listW[counterWater+pulse], s);
+			pair= new CreepSpritePair(listW[counterWater], listW[counterWater+offset], s);
 			counterWater=Mathf.Min(listW.Count/2-1, counterWater+1);
 
 		}
 		else if(type==CreepType.Fire){
 			float s=ds-counterFire*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listF[counterFire], listF[counterFire+pulse], s);
+			pair= new CreepSpritePair(listF[counterFire], listF[counterFire+offset], s);
 			counterFire=Mathf.Min(listF.Count/2-1, counterFire+1);
 		}
 		else if(type==CreepType.Nature){
 			float s=ds-counterNature*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listN[counterNature], listN[counterNature+pulse], s);
+			pair= new CreepSpritePair(listN[counterNature], listN[counterNature+offset], s);
 			counterNature=Mathf.Min(listN.Count/2-1, counterNature+1);
 		}
 		else if(type==CreepType.Earth){
 			float s=ds-counterEarth*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listE[counterEarth], listE[counterEarth+pulse], s);
+			pair= new CreepSpritePair(listE[counterEarth], listE[counterEarth+offset], s);
 			counterEarth=Mathf.Min(listE.Count/2-1, counterEarth+1);
 		}
 		else if(type==CreepType.Light){
 			float s=ds-counterLight*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listL[counterLight], listL[counterLight+pulse], s);
+			pair= new CreepSpritePair(listL[counterLight], listL[counterLight+offset], s);
 			counterLight=Mathf.Min(listL.Count/2-1, counterLight+1);
 		}
 		else if(type==CreepType.Darkness){
 			float s=ds-counterDarkness*scaleStep + 1.4f;
-			pair= new CreepSpritePair(listD[counterDarkness], listD[counterDarkness+pulse], s);
+			pair= new CreepSpritePair(listD[counterDarkness], listD[counterDarkness+offset], s);
 			counterDarkness=Mathf.Min(listD.Count/2-1, counterDarkness+1);
 		}
 		
