@@ -48,7 +48,7 @@ public class UILog : MonoBehaviour {
 	public void Start () {
 	}
 
-    public static void Show1(string msg){
+    public static void Show(string msg){
         if (instance != null) instance._Show(msg);
     }
     public void _Show(string msg){

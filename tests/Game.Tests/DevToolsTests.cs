@@ -55,7 +55,7 @@ namespace Game.Tests {
 			Do("press ShowLog");
 			Assert.Contains("Version: 1.0", Screen.ToString());
 
-			for (int i = 1; i <= 60; i++) UILog.Show1("message " + i);
+			for (int i = 1; i <= 60; i++) UILog.Show("message " + i);
 			EngineHost.Step();
 			string[] lines = UILog.instance.label.text.Split('\n');
 			Assert.Equal(50, lines.Length);
@@ -66,7 +66,7 @@ namespace Game.Tests {
 			Assert.Equal(0, Time.timeScale);
 			Do("press PauseLog", "press ClearLog", "press CloseLog");
 			Assert.Equal(1, Time.timeScale);
-			UILog.Show1("while closed");
+			UILog.Show("while closed");
 			Assert.Equal("", UILog.instance.label.text);
 		}
 
