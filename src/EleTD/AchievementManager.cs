@@ -232,12 +232,12 @@ namespace EleTD
 
                 if (HasWonClassicMode())
                 {
-                    main = Achievements.Where(x => x.Number == 22).FirstOrDefault();
+                    main = Achievements.Where(x => x.Number == (int)acType.ClassicUnderFortyMinutes).FirstOrDefault();
                 }
 
                 if (HasWonExpressMode())
                 {
-                    main = Achievements.Where(x => x.Number == 23).FirstOrDefault();
+                    main = Achievements.Where(x => x.Number == (int)acType.ExpressUnderFifteenMinutes).FirstOrDefault();
                 }
 
                 if (main != null && main.Number != 0)
@@ -250,10 +250,10 @@ namespace EleTD
                 // The wave ID is turned into a wave count, so ID 29 gives LastWave 30. Score
                 // achievements above run before this value is set.
                 game.LastWave = SpawnManager.GetCurrentWaveID() + 1;
-                var ach27 = Achievements.Where(x => x.Number == 26).FirstOrDefault();
-                if (ach27 != null)
+                var bossWaveAch = Achievements.Where(x => x.Number == (int)acType.BeatFifthBoseWaveInClassic).FirstOrDefault();
+                if (bossWaveAch != null)
                 {
-                    EvaluateCondition(ach27.Number, difficulty, game);
+                    EvaluateCondition(bossWaveAch.Number, difficulty, game);
                 }
             }
         }
@@ -265,16 +265,16 @@ namespace EleTD
         public void ProcessScoreAchivements(int difficulty, GameResult game)
         {
             game.Score = EleScoreManager.GetScore();
-            var ach23 = Achievements.Where(x => x.Number == 18).FirstOrDefault();
-            if (ach23 != null)
+            var halfMilAch = Achievements.Where(x => x.Number == (int)acType.HalfMilScore).FirstOrDefault();
+            if (halfMilAch != null)
             {
-                EvaluateCondition(ach23.Number, difficulty, game);
+                EvaluateCondition(halfMilAch.Number, difficulty, game);
             }
 
-            var ach24 = Achievements.Where(x => x.Number == 19).FirstOrDefault();
-            if (ach24 != null)
+            var milAch = Achievements.Where(x => x.Number == (int)acType.MilScore).FirstOrDefault();
+            if (milAch != null)
             {
-                EvaluateCondition(ach24.Number, difficulty, game);
+                EvaluateCondition(milAch.Number, difficulty, game);
             }
         }
 
@@ -283,7 +283,7 @@ namespace EleTD
             if (ShouldProcess())
             {
                 bool hasAll = false;
-                var ach = GetAchievement(15);
+                var ach = GetAchievement((int)acType.AllDamageTypes);
                 // Skipped when the achievement is already held at this difficulty or a higher one.
                 if (!ach.IsUnlocked || (ach.IsUnlocked && ach.Difficulty < EleMode.GetAchievementDifficulty()))
                 {
@@ -324,7 +324,7 @@ namespace EleTD
                         game = SetCommonGameResultValues(game);
                         game.HasAllDamageTypes = true;
                         var difficulty = EleMode.GetAchievementDifficulty();
-                        EvaluateCondition(15, difficulty, game);
+                        EvaluateCondition((int)acType.AllDamageTypes, difficulty, game);
                     }
                 }
             }
@@ -338,7 +338,7 @@ namespace EleTD
                 game = SetCommonGameResultValues(game);
                 game.IsTrickedOut = true;
                 var difficulty = EleMode.GetAchievementDifficulty();
-                EvaluateCondition(17, difficulty, game);
+                EvaluateCondition((int)acType.TenTrickeryClones, difficulty, game);
             }
         }
 
