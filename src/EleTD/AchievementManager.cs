@@ -291,30 +291,30 @@ namespace EleTD
                     // Duplicates add to the count but not to coverage, so {1,2,3,4,5,5} fails.
                     if (list.Count() > 5)
                     {
+                        bool Light = false;
+                        bool Darkness = false;
+                        bool Water = false;
                         bool Fire = false;
-                        bool Earth = false;
-                        bool Life = false;
-                        bool Folk = false;
-                        bool Exo = false;
                         bool Nature = false;
+                        bool Earth = false;
 
                         foreach (var item in list)
                         {
                             if (item == 5)
-                                Fire = true;
+                                Light = true;
                             if (item == 6)
-                                Earth = true;
+                                Darkness = true;
                             if (item == 1)
-                                Life = true;
+                                Water = true;
                             if (item == 2)
-                                Folk = true;
+                                Fire = true;
                             if (item == 3)
-                                Exo = true;
-                            if (item == 4)
                                 Nature = true;
+                            if (item == 4)
+                                Earth = true;
                         }
 
-                        if (Fire && Earth && Life && Folk && Exo && Nature)
+                        if (Light && Darkness && Water && Fire && Nature && Earth)
                             hasAll = true;
                     }
 
