@@ -44,7 +44,7 @@ public class EleCampaign : MonoBehaviour
             ResourceManager.SetResourceVal(resVal);
             TDTK.GameControl.SetStartMana(0);
             TDTK.GameControl.SetMana(0);
-            EleLogic.SetPlayerElementProgress((int)Random.Range(0, 6), 1);
+            EleLogic.SetPlayerElementProgress(Random.Range(0, 6), 1);
             EleMode.allowPeriodicTower = false;
             EleMode.allowCombineTower = false;
         }
@@ -55,7 +55,7 @@ public class EleCampaign : MonoBehaviour
             TDTK.GameControl.SetStartMana(0);
             TDTK.GameControl.SetMana(0);
             // The integer Range excludes 6, so one of elements 0–5 starts at progress 1.
-            int randomval = (int)Random.Range(0, 6);
+            int randomval = Random.Range(0, 6);
             EleLogic.SetPlayerElementProgress(randomval, 1);
             EleMode.allowPeriodicTower = false;
         }
