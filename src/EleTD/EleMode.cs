@@ -15,7 +15,7 @@ namespace EleTD
 		public static bool enableOverride = true;
 		public static int campaign = -1;
 
-		static _GameMode mode = 0;
+		static _GameMode mode = _GameMode.Classic;
 		static _Difficulty difficulty = _Difficulty.VeryHard;
 
 		public static bool allowElementTower = true;
@@ -207,7 +207,7 @@ namespace EleTD
 				{
 					List<int> resourceVal = new List<int>();
 					resourceVal.Add(250);
-					resourceVal.Add(00);
+					resourceVal.Add(0);
 					ResourceManager.SetResourceVal(resourceVal);
 
 					GameControl.SetStartMana(1);
