@@ -20,8 +20,7 @@ namespace Assets.Achievements
 
                 if (PlayerPrefs.HasKey(key + number) && isUnlocked)
                 {
-                    var dif = PlayerPrefs.GetInt(key + number, 0);
-                    if (dif < difficulty)
+                    if (PlayerPrefs.GetInt(key + number, 0) < difficulty)
                     {
                         shouldSave = true;
                     }
@@ -51,8 +50,7 @@ namespace Assets.Achievements
                     // A stored value of 0 means locked, so unlocking at difficulty 0 reads back as
                     // locked.
                     unlockable.IsUnlocked = (PlayerPrefs.GetInt(key + list[i].Number, 0) == 0) ? false : true;
-                    var level = list[i];
-                    level.Difficulty = PlayerPrefs.GetInt(key + list[i].Number, 0);
+                    unlockable.Difficulty = PlayerPrefs.GetInt(key + list[i].Number, 0);
                 }
                 catch (Exception ex)
                 {
