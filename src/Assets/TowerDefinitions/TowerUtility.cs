@@ -302,9 +302,7 @@ namespace Assets.TowerDefinitions
 
         public static UnitTower SetTowerStats(UnitTower tower)
         {
-            var iTower = TowerUtility.GetTowerByType(tower.type);
-
-            return TowerDefinitions.SetTowerProperties(tower, iTower);
+            return TowerDefinitions.SetTowerProperties(tower, TowerUtility.GetTowerByType(tower.type));
         }
 
         #endregion SetTowerStats
