@@ -2609,9 +2609,7 @@ namespace Assets.TowerDefinitions
                     // The reduction is capped at 50%, so six or more creeps found never cut the
                     // damage below half.
                     dmgReducePercentage = Mathf.Min(0.5f, dmgReducePercentage);
-                    var reducedDmg = damage * dmgReducePercentage;
-
-                    return damage - reducedDmg;
+                    return damage - damage * dmgReducePercentage;
                 }
             });
 
