@@ -62,7 +62,7 @@ namespace ELETD_UI
 		private static UITowerInfoDetailView	instance;
 		private IElementTower SelectedTower;
 
-		private List<TowerIcon> List;
+		private List<TowerIcon> iconList;
 
 		public void Awake()
 		{
@@ -103,7 +103,7 @@ namespace ELETD_UI
 		/// </summary>
 		public void _Show(bool isMenu, int i, List<TowerIcon> icons)
 		{
-			List = icons;
+			iconList = icons;
 			IsMenu = isMenu;
 			IElementTower tower = TowerUtility.GetTowerByNumber(i);
 			//Level switching
@@ -183,7 +183,7 @@ namespace ELETD_UI
 		public void SetTowerDetails(IElementTower tower)
 		{
 			Debug.Log(tower.Name);
-			TowerIcon icon = List.Where(x => x.Number == tower.Number).FirstOrDefault();
+			TowerIcon icon = iconList.Where(x => x.Number == tower.Number).FirstOrDefault();
 			TowerIcon.sprite = icon.Icon.sprite;
 
 			string name = string.Empty;
@@ -290,20 +290,20 @@ namespace ELETD_UI
 				// button.
 				ButtonOne.onClick.RemoveAllListeners();
 				ButtonOne.onClick.AddListener(() => {
-					Show(IsMenu, uList[0].Number, List);
+					Show(IsMenu, uList[0].Number, iconList);
 				});
 
 				ButtonOne.gameObject.SetActive(true);
-				TowerIcon icon1 = List.Where(x => x.Number == uList[0].Number).FirstOrDefault();
+				TowerIcon icon1 = iconList.Where(x => x.Number == uList[0].Number).FirstOrDefault();
 				ButtonOneImage.sprite = icon1.Icon.sprite;
 				ButtonOneImage.color = icon1.IconColor;
 
 				ButtonTwo.onClick.RemoveAllListeners();
 				ButtonTwo.onClick.AddListener(() => {
-					Show(IsMenu, uList[1].Number, List);
+					Show(IsMenu, uList[1].Number, iconList);
 				});
 				ButtonTwo.gameObject.SetActive(true);
-				TowerIcon icon2 = List.Where(x => x.Number == uList[1].Number).FirstOrDefault();
+				TowerIcon icon2 = iconList.Where(x => x.Number == uList[1].Number).FirstOrDefault();
 				ButtonTwoImage.sprite = icon2.Icon.sprite;
 				ButtonTwoImage.color = icon2.IconColor;
 
@@ -311,10 +311,10 @@ namespace ELETD_UI
 				{
 					ButtonThree.onClick.RemoveAllListeners();
 					ButtonThree.onClick.AddListener(() => {
-						Show(IsMenu, uList[2].Number, List);
+						Show(IsMenu, uList[2].Number, iconList);
 					});
 					ButtonThree.gameObject.SetActive(true);
-					TowerIcon icon3 = List.Where(x => x.Number == uList[2].Number).FirstOrDefault();
+					TowerIcon icon3 = iconList.Where(x => x.Number == uList[2].Number).FirstOrDefault();
 					ButtonThreeImage.sprite = icon3.Icon.sprite;
 					ButtonThreeImage.color = icon3.IconColor;
 				}
