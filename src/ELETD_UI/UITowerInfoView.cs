@@ -155,8 +155,7 @@ namespace ELETD_UI
 					}
 					// All is true on an empty list, so a tower with no elements counts as
 					// buildable.
-					bool chk1 = elementCheckList.All(x => { bool a = true; return x == a; }) ? true : false;
-					noReqEle = chk1;
+					noReqEle = elementCheckList.All(x => x);
 				}
 				// Unbuildable towers drop to 10% alpha. IconColor is stored so the detail view's
 				// upgrade buttons reuse the same tint.
