@@ -271,8 +271,7 @@ namespace ELETD_UI {
 			// Only switched on here. When both radii are zero, the row keeps its previous state.
 			if(val>0 || thisVal>0) statsAOEObj.SetActive(true);
 
-			string desp = string.Empty;
-			lbDesp.text = colorG+desp+tower.description+colorEnd;
+			lbDesp.text = colorG+tower.description+colorEnd;
 
 			List<int> eleList = tower.eleList;
 			if(tower.type==_TowerType.Periodic){
@@ -363,8 +362,7 @@ namespace ELETD_UI {
 
 			if(currentTower.GetAOERadius()>0 || tower.GetAOERadius()>0) statsAOEObj.SetActive(true);
 
-			string desp = string.Empty;
-			lbDesp.text = colorG+desp+tower.description+colorEnd;
+			lbDesp.text = colorG+tower.description+colorEnd;
 		}
 
 
@@ -404,8 +402,7 @@ namespace ELETD_UI {
 				lbStatsDmg.text = "-";
 			}
 
-			string desp = string.Empty;
-			lbDesp.text = positivePrefix+desp+tower.description+colorEnd;
+			lbDesp.text = positivePrefix+tower.description+colorEnd;
 		}
 
 
