@@ -102,8 +102,8 @@ namespace TDTK {
 
 			ObjectPoolManager.Init();
 			
-			BuildManager tmp = (BuildManager)FindObjectOfType(typeof(BuildManager));
-			if(tmp!=null) tmp.Init();
+			BuildManager buildManager = (BuildManager)FindObjectOfType(typeof(BuildManager));
+			if(buildManager!=null) buildManager.Init();
 			
 			PathTD[] list = FindObjectsOfType(typeof(PathTD)) as PathTD[];
 			if(list.Length>0){
@@ -111,7 +111,7 @@ namespace TDTK {
 			}
 			
 			// Platforms are initialised only when a BuildManager exists, after every PathTD.
-			if(tmp!=null){ for(int i=0; i<tmp.buildPlatforms.Count; i++) tmp.buildPlatforms[i].Init(); }
+			if(buildManager!=null){ for(int i=0; i<buildManager.buildPlatforms.Count; i++) buildManager.buildPlatforms[i].Init(); }
 
 
 			if(loadAudioManager) Instantiate(Resources.Load("AudioManager", typeof(GameObject)));
