@@ -590,8 +590,8 @@ namespace TDTK {
 		
 		private void SetupLayer(){
 			// Each mask holds a single layer bit.
-			maskTower=(LayerMask)(1 << LayerManager.LayerTower());
-			maskCreep=(LayerMask)(1 << LayerManager.LayerCreep());
+			maskTower=1 << LayerManager.LayerTower();
+			maskCreep=1 << LayerManager.LayerCreep();
 		}
 		
 		public static List<T> GetUnitWithinRange<T>(Vector3 pos, LayerMask mask, float range, float rangeMin=0, bool debug=false) where T:Assets.TowerDefinitions.IUnit{

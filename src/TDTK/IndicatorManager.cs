@@ -108,7 +108,7 @@ namespace TDTK {
 		
 		public void SetIndicator(Vector3 pointer){
 			// Bit mask with only the platform layer set, so the ray ignores everything else.
-			LayerMask platformLayer=(LayerMask)(1 << LayerManager.LayerPlatform());
+			LayerMask platformLayer=1 << LayerManager.LayerPlatform();
 			
 			Camera cam=Camera.main;
 			if(cam!=null){
