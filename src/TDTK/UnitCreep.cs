@@ -1029,7 +1029,7 @@ namespace TDTK
 
         public void ClearFlameThrowerEffect()
         {
-            this.spAnim.SetTint(new Color(1f, 1f, 1f, 1f));
+            this.spAnim.SetTint(Color.white);
             flameThrowerEff = ClearEffect(flameThrowerEff);
         }
 
