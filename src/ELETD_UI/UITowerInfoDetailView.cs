@@ -431,17 +431,17 @@ namespace ELETD_UI
 		/// </summary>
 		string GetTowerColor(int dmgType)
 		{
-			if(dmgType == 1)//fire
+			if(dmgType == 1)//water
 				return "<color=#3291ffff>";
-			if(dmgType == 2)//water
+			if(dmgType == 2)//fire
 				return "<color=#ff2c2cff>";
-			if(dmgType == 3)//earth
+			if(dmgType == 3)//nature
 				return "<color=#1ec326ff>";
-			if(dmgType == 4)//air
+			if(dmgType == 4)//earth
 				return "<color=#dd5400ff>";
-			if(dmgType == 5)//sun
+			if(dmgType == 5)//light
 				return "<color=#ffee90ff>";
-			if(dmgType == 6)//moon
+			if(dmgType == 6)//darkness
 				return "<color=#d852ffff>";
 			return "<color=#ffffffff>";
 		}
